@@ -1,0 +1,13 @@
+using System;
+
+/// <summary>
+/// A level entry in stageDataList, naming a character, a gun and a blood value.
+/// </summary>
+[Serializable]
+public class StateData
+{
+    public string id;
+    public string characterId;
+    public string gunId;
+    public int blood;
+}
