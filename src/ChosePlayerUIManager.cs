@@ -255,7 +255,7 @@ public class ChosePlayerUIManager : MonoBehaviour
             }
 
             // An iapProductId of "-1" means the character has no purchase option.
-            if (playerInfo.objectType == ObjectType.Normal && playerInfo.iapProductId != "-1")
+            if (playerInfo.objectType == ZendaRaObjectType.Character && playerInfo.iapProductId != "-1")
             {
 
                 // Tags the shared product entry with this character's id, so OnPurchaseEnd can

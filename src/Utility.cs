@@ -77,6 +77,11 @@ public class Utility
     public static int GunFighterInUISortingLayer;
 
     /// <summary>
+    /// Screen width over height, set by Init.
+    /// </summary>
+    public static float DeviceAspect;
+
+    /// <summary>
     /// Fills the layer and sorting-layer ids from their names. Call it once before anything reads
     /// them, or they stay 0. LayerMask.NameToLayer returns -1 for a name the project does not
     /// define.
@@ -92,6 +97,23 @@ public class Utility
         BulletEnemyId = LayerMask.NameToLayer("bullet_enemy");
         BottleLayerId = LayerMask.NameToLayer("bottle");
         GunFighterInUISortingLayer = SortingLayer.NameToID("gunfighter_in_ui");
+        DeviceAspect = (float)Screen.width / Screen.height;
+    }
+
+    /// <summary>
+    /// Opens the game's store page.
+    /// </summary>
+    public static void RateUs()
+    {
+        Application.OpenURL("market://details?id=" + Application.identifier);
+    }
+
+    /// <summary>
+    /// Opens a new mail to address.
+    /// </summary>
+    public static void SendEmail(string address)
+    {
+        Application.OpenURL("mailto:" + address);
     }
 
     /// <summary>
