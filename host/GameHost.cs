@@ -83,7 +83,7 @@ public class GameHost
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
         {
-            return "";
+            return TakeOutput();
         }
         string rest = words.Length > 1 ? words[1].Trim() : "";
         try
@@ -200,7 +200,8 @@ public class GameHost
     }
 
     /// <summary>
-    /// The newest active object under the UI root whose path ends with the given path.
+    /// An active object under the UI root whose path ends with the given path, taken from the top
+    /// view when it has one, else the newest.
     /// </summary>
     static T FindUI<T>(string path) where T : Component
     {
@@ -209,8 +210,9 @@ public class GameHost
         {
             return null;
         }
-        return root.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy)
-            .LastOrDefault(c => ("/" + PathOf(c.transform, root)).EndsWith("/" + path, StringComparison.OrdinalIgnoreCase));
+        var found = root.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy)
+            .Where(c => ("/" + PathOf(c.transform, root)).EndsWith("/" + path, StringComparison.OrdinalIgnoreCase)).ToList();
+        return found.LastOrDefault(c => PathOf(c.transform, root).StartsWith(TopView() + "/")) ?? found.LastOrDefault();
     }
 
     void Click(string path)
@@ -319,16 +321,16 @@ public class GameHost
     void Show()
     {
         Print("scene: " + Engine.ActiveScene + "  view: " + TopView());
-        Transform root = UIRoot();
-        if (root != null)
+        Transform uiRoot = UIRoot();
+        foreach (GameObject root in Engine.Roots.OrderBy(r => r.transform != uiRoot))
         {
             foreach (Transform t in root.GetComponentsInChildren<Transform>())
             {
-                if (!t.gameObject.activeInHierarchy || t == root)
+                if (!t.gameObject.activeInHierarchy || t == uiRoot)
                 {
                     continue;
                 }
-                string path = PathOf(t, root);
+                string path = PathOf(t, uiRoot);
                 Text text = t.GetComponent<Text>();
                 if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
                 {

@@ -23,7 +23,7 @@ public static class Program
             }
         }
         GameHost host = GameHost.Boot(dataDir, seed);
-        Console.Write(host.Run("show"));
+        Console.Write(host.Run(""));
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {

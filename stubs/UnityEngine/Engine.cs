@@ -508,7 +508,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Debug.LogError(e.ToString());
+                LogException(e);
                 more = false;
             }
             if (!more)
@@ -572,9 +572,17 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogError(e.InnerException.ToString());
+                LogException(e.InnerException);
                 return null;
             }
+        }
+
+        /// <summary>Prints an exception from a script with Debug.LogError, without the reflection frames.</summary>
+        static void LogException(Exception e)
+        {
+            List<string> lines = new List<string>(e.ToString().Split('\n'));
+            lines.RemoveAll(line => line.Contains(" System.Reflection."));
+            Debug.LogError(string.Join("\n", lines).TrimEnd());
         }
 
         /// <summary>A script method by name with at most one parameter, searched through the base classes (cached).</summary>

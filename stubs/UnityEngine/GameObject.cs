@@ -120,6 +120,7 @@ namespace UnityEngine
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
+            FillDefaults(c, 0);
             components.Add(c);
             return c;
         }

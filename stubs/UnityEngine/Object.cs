@@ -199,11 +199,45 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>An instance made with its parameterless constructor when it has one.</summary>
-        internal static object New(Type t)
+        /// <summary>An instance made with its parameterless constructor when it has one, its serialized fields filled as by FillDefaults.</summary>
+        internal static object New(Type t, int depth = 0)
         {
             ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            return ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(t);
+            object o = ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(t);
+            FillDefaults(o, depth);
+            return o;
+        }
+
+        /// <summary>
+        /// As the engine's serializer never leaves them null: a null serialized string becomes "",
+        /// an array or list empty, a [Serializable] class a new instance.
+        /// </summary>
+        internal static void FillDefaults(object o, int depth)
+        {
+            for (Type k = o.GetType(); depth < 7 && k != null && k != typeof(object); k = k.BaseType)
+            {
+                foreach (FieldInfo f in k.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    Type t = f.FieldType;
+                    if (t.IsValueType || typeof(Object).IsAssignableFrom(t) || !IsSerialized(f) || f.GetValue(o) != null)
+                    {
+                        continue;
+                    }
+                    Type element = ElementType(t);
+                    if (t == typeof(string))
+                    {
+                        f.SetValue(o, "");
+                    }
+                    else if (element != null)
+                    {
+                        f.SetValue(o, t.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(t));
+                    }
+                    else
+                    {
+                        f.SetValue(o, New(t, depth + 1));
+                    }
+                }
+            }
         }
 
         static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map, int depth)

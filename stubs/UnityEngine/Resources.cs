@@ -78,7 +78,7 @@ namespace UnityEngine
                 {
                     return null;
                 }
-                Object data = (Object)Activator.CreateInstance(type, true);
+                Object data = (Object)Object.New(type);
                 data.name = Path.GetFileName(path);
                 using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
                 {
@@ -233,7 +233,7 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            return (T)Activator.CreateInstance(typeof(T), true);
+            return (T)New(typeof(T));
         }
     }
 
