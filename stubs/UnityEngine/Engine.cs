@@ -107,7 +107,8 @@ namespace UnityEngine
         /// <summary>Runs frames of 1/60 s until the given unscaled seconds have passed.</summary>
         public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds - 1e-5f; t += 1f / 60f)
+            int frames = (int)Math.Ceiling(seconds * 60f - 0.001f);
+            for (int i = 0; i < frames; i++)
             {
                 Step(1f / 60f);
             }

@@ -19,8 +19,6 @@ namespace UnityEngine
         /// <summary>Scaled seconds since Engine.Reset.</summary>
         public static float time { get; private set; }
 
-        public static float unscaledTime { get; private set; }
-
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -33,7 +31,6 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * scale;
             time += deltaTime;
         }
@@ -44,7 +41,6 @@ namespace UnityEngine
             deltaTime = 0;
             unscaledDeltaTime = 0;
             time = 0;
-            unscaledTime = 0;
             frameCount = 0;
         }
     }
@@ -348,11 +344,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         /// <summary>
@@ -362,11 +353,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             Engine.pendingScene = sceneName;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = Engine.ActiveScene };
         }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
         public float fieldOfView = 60;
 
         /// <summary>Screen width over height.</summary>
@@ -35,28 +34,22 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Half the view height at the given distance in front of the camera.</summary>
-        float HalfHeight(float distance)
-        {
-            return orthographic ? orthographicSize : distance * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
-        }
-
-        /// <summary>A screen point (pixels; z = distance from the camera) to the world (camera rotation ignored).</summary>
+        /// <summary>
+        /// A screen point (pixels; z = distance from the camera) to the world, as an orthographic
+        /// camera sees it (camera rotation ignored).
+        /// </summary>
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             Vector3 eye = transform.position;
-            float half = HalfHeight(position.z);
-            return new Vector3(eye.x + (position.x / Screen.width * 2 - 1) * half * aspect,
-                eye.y + (position.y / Screen.height * 2 - 1) * half, eye.z + position.z);
+            return new Vector3(eye.x + (position.x / Screen.width * 2 - 1) * orthographicSize * aspect,
+                eye.y + (position.y / Screen.height * 2 - 1) * orthographicSize, eye.z + position.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 eye = transform.position;
-            float distance = position.z - eye.z;
-            float half = HalfHeight(distance);
-            return new Vector3(((position.x - eye.x) / (half * aspect) + 1) / 2 * Screen.width,
-                ((position.y - eye.y) / half + 1) / 2 * Screen.height, distance);
+            return new Vector3(((position.x - eye.x) / (orthographicSize * aspect) + 1) / 2 * Screen.width,
+                ((position.y - eye.y) / orthographicSize + 1) / 2 * Screen.height, position.z - eye.z);
         }
     }
 
