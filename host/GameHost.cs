@@ -33,6 +33,12 @@ public class GameHost
         var host = new GameHost();
         Engine.Log = new StringWriter(host.output);
         Engine.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.GetFullPath(dataDir), seed);
+        // A boot stands for a new program: what only a new process clears is cleared here.
+        HomeSceneManager.enterHomeSceneMode = default(EnterHomeSceneMode);
+        ANAMusic.Playing.Clear();
+        ANAMusic.Paused.Clear();
+        AndroidNativeAudio.Played.Clear();
+        Plugins.LeaderboardService.Scores.Clear();
         Engine.RegisterScene(HomeScene, BuildHomeScene);
         Engine.RegisterScene(FightScene, BuildFightScene);
         UnityEngine.SceneManagement.SceneManager.LoadScene(HomeScene);
@@ -200,8 +206,8 @@ public class GameHost
     }
 
     /// <summary>
-    /// An active object under the UI root whose path ends with the given path, taken from the top
-    /// view when it has one, else the newest.
+    /// The newest active object of the top view (or of the UI root when no view is open) whose
+    /// path ends with the given path.
     /// </summary>
     static T FindUI<T>(string path) where T : Component
     {
@@ -210,9 +216,10 @@ public class GameHost
         {
             return null;
         }
-        var found = root.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy)
-            .Where(c => ("/" + PathOf(c.transform, root)).EndsWith("/" + path, StringComparison.OrdinalIgnoreCase)).ToList();
-        return found.LastOrDefault(c => PathOf(c.transform, root).StartsWith(TopView() + "/")) ?? found.LastOrDefault();
+        // The top view covers the ones below it, so only its objects can be reached.
+        Transform top = root.Find(TopView());
+        return (top != null ? top : root).GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy)
+            .LastOrDefault(c => ("/" + PathOf(c.transform, root)).EndsWith("/" + path, StringComparison.OrdinalIgnoreCase));
     }
 
     void Click(string path)
@@ -291,7 +298,10 @@ public class GameHost
                 }
                 break;
         }
+        // The player's projectiles fly on the bullet_player layer; the enemy's bullets and knives do not.
+        int playerBullets = LayerMask.NameToLayer("bullet_player");
         Projectile projectile = projectileSeen.Where(p => p.Key != null && p.Key.gameObject != target)
+            .Where(p => (p.Key.gameObject.layer == playerBullets) == (side == PlayerType.Enemy))
             .OrderBy(p => p.Value).Select(p => p.Key).LastOrDefault();
         if (target == null || projectile == null)
         {
