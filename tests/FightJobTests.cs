@@ -70,7 +70,7 @@ static class Fight
     /// </summary>
     public static string Die(this GameHost host)
     {
-        while (!Player.IsDead)
+        for (int i = 0; i < 50 && !Player.IsDead; i++)
         {
             host.Struck("head");
         }
