@@ -22,6 +22,7 @@ public class GameHost
 
     readonly StringBuilder output = new StringBuilder();
     readonly Dictionary<Projectile, int> projectileSeen = new Dictionary<Projectile, int>();
+    readonly HashSet<GameObject> struck = new HashSet<GameObject>();
 
     /// <summary>
     /// Resets the engine on the given data folder, registers the scene builders, loads the home
@@ -180,6 +181,7 @@ public class GameHost
             {
                 projectileSeen.Remove(gone);
             }
+            struck.RemoveWhere(g => g == null || !g.activeInHierarchy);
         }
     }
 
@@ -268,8 +270,8 @@ public class GameHost
     }
 
     /// <summary>
-    /// Reports a contact between the newest live projectile and a body part (a BodyType name) of
-    /// the given side, or a bottle, bird, knife or the ground.
+    /// Reports a contact between the newest projectile in flight and a body part (a BodyType name)
+    /// of the given side, or a bottle, a bird or thrown knife not hit before, or the ground.
     /// </summary>
     void Hit(string part, PlayerType side)
     {
@@ -280,10 +282,11 @@ public class GameHost
                 target = Live<Bottle>().Select(b => b.gameObject).FirstOrDefault();
                 break;
             case "bird":
-                target = Live<Bird>().Select(b => b.gameObject).FirstOrDefault();
+                target = Live<Bird>().Select(b => b.gameObject).FirstOrDefault(b => !struck.Contains(b));
                 break;
             case "knife":
-                target = Live<Knife>().Select(k => k.gameObject).FirstOrDefault();
+                target = projectileSeen.Where(p => p.Key is Knife && InFlight(p.Key) && p.Key.transform.parent == null && !struck.Contains(p.Key.gameObject))
+                    .OrderBy(p => p.Value).Select(p => p.Key.gameObject).LastOrDefault();
                 break;
             case "ground":
                 target = Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>())
@@ -300,7 +303,7 @@ public class GameHost
         }
         // The player's projectiles fly on the bullet_player layer; the enemy's bullets and knives do not.
         int playerBullets = LayerMask.NameToLayer("bullet_player");
-        Projectile projectile = projectileSeen.Where(p => p.Key != null && p.Key.gameObject != target)
+        Projectile projectile = projectileSeen.Where(p => p.Key != null && p.Key.gameObject != target && InFlight(p.Key))
             .Where(p => (p.Key.gameObject.layer == playerBullets) == (side == PlayerType.Enemy))
             .OrderBy(p => p.Value).Select(p => p.Key).LastOrDefault();
         if (target == null || projectile == null)
@@ -308,8 +311,18 @@ public class GameHost
             Print(target == null ? "nothing to hit: " + part : "no projectile in flight");
             return;
         }
+        if (part == "bird" || part == "knife")
+        {
+            struck.Add(target);
+        }
         Engine.Contact(projectile.gameObject, target, part == "ground");
         Frames(FrameTime);
+    }
+
+    /// <summary>Whether the projectile moves: a knife in the hand or on the ground is held static.</summary>
+    static bool InFlight(Projectile projectile)
+    {
+        return projectile.RigidBody != null && projectile.RigidBody.bodyType != RigidbodyType2D.Static;
     }
 
     static string TopView()

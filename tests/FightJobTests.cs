@@ -77,9 +77,20 @@ static class Fight
         return host.Do("wait 3", "show");
     }
 
-    public static int Count<T>() where T : Component
+    public static int Count<T>(Func<T, bool> which = null) where T : Component
     {
-        return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<T>()).Count(c => c.gameObject.activeInHierarchy);
+        return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<T>()).Count(c => c.gameObject.activeInHierarchy && (which == null || which(c)));
+    }
+
+    /// <summary>
+    /// Waits in steps of 0.05 seconds, for up to 10 seconds, until the condition holds.
+    /// </summary>
+    public static void WaitFor(this GameHost host, Func<bool> condition)
+    {
+        for (int i = 0; i < 200 && !condition(); i++)
+        {
+            host.Run("wait 0.05");
+        }
     }
 }
 
@@ -183,6 +194,7 @@ public class FightJobTests
         host.Begin();
         Assert.Equal(6, Fight.Count<Bird>());
         Assert.Contains("FightView/Coin/Text: \"20\"", host.Shoot("bird") + host.Run("show"));
+        Assert.Contains("FightView/Coin/Text: \"40\"", host.Shoot("bird") + host.Run("show"));
         Assert.Contains("view: WinView1", host.Do("wait 10", "show"));
 
         Assert.Contains("view: LoseView2", Fight.Open("birdsHunt").Begin().Do("wait 10", "show"));
@@ -199,11 +211,22 @@ public class FightJobTests
         GameHost host = Fight.Open("knifeShooting");
         Assert.Contains("StartPopUp/ShootKnife/bg/Image/Text (1): \"15\"", host.Run("show"));
         host.Begin();
-        Assert.Contains("FightView/Coin/Text: \"15\"", host.Shoot("knife") + host.Run("show"));
+        // Each shot stops a thrown knife that was still flying at the player.
+        for (int thrown = 1; thrown <= 2; thrown++)
+        {
+            host.WaitFor(() => Fight.Count<Knife>(k => k.transform.parent == null) >= thrown);
+            Assert.Contains("FightView/Coin/Text: \"" + 15 * thrown + "\"", host.Shoot("knife") + host.Run("show"));
+            Assert.Equal(thrown, Fight.Count<Knife>(k => k.transform.parent == null && k.RigidBody.velocity.x == 0));
+        }
         Assert.Contains("view: WinView1", host.Do("wait 15", "show"));
         Assert.Equal(6, Fight.Count<Knife>());
 
+        // A knife still in the hand can neither be shot nor strike.
         host = Fight.Open("knifeShooting").Begin();
+        host.WaitFor(() => Fight.Count<Knife>() == 1);
+        Assert.Equal(1, Fight.Count<Knife>(k => k.transform.parent != null));
+        Assert.Contains("nothing to hit: knife", host.Run("hit knife"));
+        Assert.Contains("no projectile in flight", host.Run("hit-player trunk"));
         host.Struck("trunk");
         Assert.True(Fight.Player.IsDead);
         Assert.Contains("view: LoseView2", host.Do("wait 3", "show"));

@@ -72,6 +72,10 @@ public class HomeJobTests
         screen = host.Do("click bg/cosplaybutton/live", "show");
         Assert.Contains("detal_live/bg_down/button_coin/Text: \"100\"", screen);
         Assert.DoesNotContain("detal_helmet/", screen);
+
+        // A drag past either end comes to rest on the last or first item.
+        Assert.Contains("detal_live/bg_down/button_coin/Text: \"800\"", host.Do("drag bg_down/scrollrect -900", "wait 1", "show"));
+        Assert.Contains("detal_live/bg_down/button_coin/Text: \"100\"", host.Do("drag bg_down/scrollrect 2000", "wait 1", "show"));
     }
 
     [Fact]
@@ -238,7 +242,11 @@ public class HomeJobTests
     {
         string dataDir = Play.NewDataDir();
         GameHost host = Play.Boot(dataDir);
-        Assert.Contains("view: RateUsView", host.Run("show"));
+        string popUp = host.Run("show");
+        Assert.Contains("view: RateUsView", popUp);
+        // The tick shows at first and its label says what it means.
+        Assert.Contains("checkTick/duihao", popUp);
+        Assert.Contains("checkTick/Text: \"Show again\"", popUp);
 
         string screen = host.Do("click bg/checkTick", "click bg/confirm", "show");
         Assert.False(ZendaRaFramework.Instance.AllowRateusPopup);

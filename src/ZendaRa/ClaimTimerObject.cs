@@ -3,13 +3,10 @@ namespace ZendaRa
     using System;
 
     /// <summary>
-    /// A timed reward such as the daily gift: the PlayerPrefs key of its last claim and the hours
-    /// until it can be claimed again.
+    /// An entry of ZendaRaData's claim timers. No code reads one, so it holds nothing.
     /// </summary>
     [Serializable]
     public class ClaimTimerObject
     {
-        public string key;
-        public int intervalHours;
     }
 }

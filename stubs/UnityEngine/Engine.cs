@@ -104,16 +104,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs frames of 1/60 s until the given unscaled seconds have passed.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds * 60f - 0.001f);
-            for (int i = 0; i < frames; i++)
-            {
-                Step(1f / 60f);
-            }
-        }
-
         /// <summary>Sets the mouse position and button 0; the down/up edges show in the next frame.</summary>
         public static void SetMouse(Vector3 screenPosition, bool held)
         {

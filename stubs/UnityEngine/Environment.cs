@@ -206,17 +206,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Key/value settings kept in PlayerPrefs.json under persistentDataPath, written on each change.</summary>
+    /// <summary>Whole-number settings kept in PlayerPrefs.json under persistentDataPath, written on each change.</summary>
     public static class PlayerPrefs
     {
-        class Store
-        {
-            public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
-            public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
-        }
-
-        static Store store = new Store();
+        static Dictionary<string, int> ints = new Dictionary<string, int>();
 
         static string FilePath
         {
@@ -225,71 +218,31 @@ namespace UnityEngine
 
         internal static void Load()
         {
-            store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
+            ints = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FilePath)) : new Dictionary<string, int>();
         }
 
         public static void Save()
         {
             if (Application.persistentDataPath != null)
             {
-                File.WriteAllText(FilePath, JsonSerializer.Serialize(store));
+                File.WriteAllText(FilePath, JsonSerializer.Serialize(ints));
             }
         }
 
         public static bool HasKey(string key)
         {
-            return store.Ints.ContainsKey(key) || store.Floats.ContainsKey(key) || store.Strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
-        static void Remove(string key)
-        {
-            store.Ints.Remove(key);
-            store.Floats.Remove(key);
-            store.Strings.Remove(key);
+            return ints.ContainsKey(key);
         }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
             int value;
-            return store.Ints.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0)
-        {
-            float value;
-            return store.Floats.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            string value;
-            return store.Strings.TryGetValue(key, out value) ? value : defaultValue;
+            return ints.TryGetValue(key, out value) ? value : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
-            Remove(key);
-            store.Ints[key] = value;
-            Save();
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            store.Floats[key] = value;
-            Save();
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Remove(key);
-            store.Strings[key] = value;
+            ints[key] = value;
             Save();
         }
     }

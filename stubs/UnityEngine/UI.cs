@@ -166,6 +166,11 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>
+    /// A horizontal scroll view. Each frame it keeps its content within bounds: the content's left
+    /// edge starts on the view's left edge at x 0, so x stays between 0 and the view's width less
+    /// the content's.
+    /// </summary>
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
@@ -173,6 +178,15 @@ namespace UnityEngine.UI
         /// <summary>Would stop the scrolling inertia; there is none here.</summary>
         public void StopMovement()
         {
+        }
+
+        void Update()
+        {
+            if (content != null)
+            {
+                float least = System.Math.Min(0, GetComponent<RectTransform>().sizeDelta.x - content.sizeDelta.x);
+                content.anchoredPosition = new Vector2(Mathf.Clamp(content.anchoredPosition.x, least, 0), content.anchoredPosition.y);
+            }
         }
     }
 
