@@ -285,7 +285,7 @@ public class GameHost
                 target = Live<Bird>().Select(b => b.gameObject).FirstOrDefault(b => !struck.Contains(b));
                 break;
             case "knife":
-                target = projectileSeen.Where(p => p.Key is Knife && InFlight(p.Key) && p.Key.transform.parent == null && !struck.Contains(p.Key.gameObject))
+                target = projectileSeen.Where(p => p.Key is Knife && InFlight(p.Key) && !struck.Contains(p.Key.gameObject))
                     .OrderBy(p => p.Value).Select(p => p.Key.gameObject).LastOrDefault();
                 break;
             case "ground":
