@@ -61,7 +61,7 @@ public class CameraManager : MonoBehaviour
         // 1.03 puts the camera about 9.7 units back.
         float positionZ = (maxPositionX - minPositionX) / 2 / distanceFractor;
 
-        mainCamera.transform.position = Vector3.Lerp(mainCamera.transform.position, new Vector3(positionX, positionY, -positionZ), Time.time);
+        mainCamera.transform.position = Vector3.Lerp(mainCamera.transform.position, new Vector3(positionX, positionY, -positionZ), Time.deltaTime);
         Utility.CameraDistance = Mathf.Abs(mainCamera.transform.position.z);
     }
 

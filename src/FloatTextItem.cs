@@ -48,8 +48,7 @@ public class FloatTextItem : PoolObject
 
 
     /// <summary>
-    /// This overload does not set initPosition. The local animation uses whatever value the pooled
-    /// item holds: zero on a fresh item, or the last world-space Add.
+    /// Local overload: the given local position drives the jump target.
     /// </summary>
     public void Add(string text, Transform parent, Vector3 localPosition)
     {
@@ -57,6 +56,7 @@ public class FloatTextItem : PoolObject
         this.transform.SetParent(parent);
 
         this.transform.localPosition = localPosition;
+        initPosition = localPosition;
         this.transform.localScale = Vector3.one * scaleFactor;
         this.text.text = text;
         this.text.color = color;

@@ -75,9 +75,9 @@ public class GameData : WriteableScriptableObject
                 if (!characterDataDictionary.ContainsKey(id))
                 {
                     Debug.LogError("角色模板表配置错误");
+                    continue;
                 }
-                // Every saved id must have a template. The error is only logged, and the indexer
-                // still runs.
+                // A saved id without a template is logged and skipped.
                 characterDataDictionary[id].SetChangeableData(exp, own == 0 ? false : true);
             }
         }
@@ -103,6 +103,7 @@ public class GameData : WriteableScriptableObject
                     if (!gunDataDictionary.ContainsKey(id))
                     {
                         Debug.LogError("配置错误");
+                        continue;
                     }
                     gunDataDictionary[id].SetOwn(own);
                 }
@@ -111,6 +112,7 @@ public class GameData : WriteableScriptableObject
                     if (!helmetDataDictionary.ContainsKey(id))
                     {
                         Debug.LogError("配置错误");
+                        continue;
                     }
                     helmetDataDictionary[id].SetOwn(own);
                 }

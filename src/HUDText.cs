@@ -71,9 +71,8 @@ public class HUDText : MonoBehaviour
     /// <param name="singleton">是否单例</param>
     public void Add(string text, float lifeCycle = 3f, bool singleton = false)
     {
-        // DestroyAll clears children of this object, not of targetPoint, unless the two are the
-        // same transform. Destroy is deferred to the end of the frame, so earlier texts still
-        // render during this frame.
+        // DestroyAll clears the children of targetPoint, where the texts are put. Destroy is
+        // deferred to the end of the frame, so earlier texts still render during this frame.
         if (singleton)
         {
             DestroyAll();
@@ -103,13 +102,13 @@ public class HUDText : MonoBehaviour
     }
 
     /// <summary>
-    /// 销毁所有子对象
+    /// 销毁targetPoint下所有子对象
     /// </summary>
     public void DestroyAll()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < targetPoint.childCount; i++)
         {
-            Destroy(transform.GetChild(i).gameObject);
+            Destroy(targetPoint.GetChild(i).gameObject);
         }
     }
 }

@@ -201,6 +201,7 @@ public class PlayerController : MonoBehaviour
 
             case BodyType.front_gun:
             case BodyType.back_gun:
+                GunHited(target, projectile, bulletVelocity);
                 AudioManager.Instance.PlayTone(toneType);
                 ShotYell();   //随机海星语言
                 break;
@@ -1094,8 +1095,9 @@ public class PlayerController : MonoBehaviour
         else
         {
             animator.Play("walk");
-            // The coroutine is started by name, so it can be stopped by name later. Each call
-            // starts another self-renewing chain.
+            // The coroutine is started by name, so the chain of an earlier call is stopped by name
+            // first and only one self-renewing chain runs.
+            StopCoroutine("ChangeAnimation");
             StartCoroutine("ChangeAnimation");
         }
         

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -360,6 +361,8 @@ public class FightJobTests
     public void DamageFollowsTheBodyPartAndTheHatTakesAShotForNothing()
     {
         GameHost host = Fight.Open("stageMode").Begin();
+        host.Struck("front_gun");
+        Assert.Contains("no projectile in flight", host.Run("hit-player trunk"));
         foreach (var (part, health) in new[] { ("hat", 110), ("back_shank", 90), ("front_bigarm", 70), ("head", 30), ("trunk", 0) })
         {
             host.Struck(part);
@@ -416,6 +419,13 @@ public class FightJobTests
         }
         host.Struck("trunk");
         Assert.Equal(13, GameData.Instance.dataUnion.CoinCache);
+        // A floating text put at a local position jumps on from there, also on a pooled item.
+        host.Run("wait 2.1");
+        Transform view = GameObject.FindWithTag("UIRoot").transform.Find("FightView");
+        FloatText.getInstance().Add("+1", view, new Vector3(100, 50, 0));
+        Text floating = view.GetComponentsInChildren<Text>().First(t => t.text == "+1");
+        host.Run("wait 1");
+        Assert.Equal(160, floating.transform.localPosition.x);
 
         host = Fight.Open("knifeShooting").Begin();
         host.Shoot("head");

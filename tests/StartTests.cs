@@ -1,4 +1,6 @@
+using System.IO;
 using Xunit;
+using ZendaRa;
 
 /// <summary>
 /// Jobs 1 and 25: the game starts on the home menu with the saved profile, and what the player
@@ -29,6 +31,12 @@ public class StartTests
         host.Do("click bg/cancel", "click bg/cosplaybutton/live", "click bg_down/button_coin",
             "click bg/cosplaybutton/gun", "click right_arrow", "wait 1", "click bg_down/button_coin", "wait 0.5");
         Assert.Contains("gold/Text: \"100\"", host.Run("show"));
+
+        // Saved rows whose ids have no template are skipped, and the rest still loads.
+        DbAccess save = new DbAccess(Path.Combine(dataDir, "game.db"));
+        save.InsertIntoSpecific("character", new[] { "id", "exp", "own" }, new[] { "99", "0", "1" }).Close();
+        save.InsertIntoSpecific("equipment", new[] { "id", "type", "own" }, new[] { "99", "1", "1" }).Close();
+        save.InsertIntoSpecific("equipment", new[] { "id", "type", "own" }, new[] { "99", "2", "1" }).Close();
 
         string screen = Play.Boot(dataDir).Run("show");
         Assert.Contains("gold/Text: \"100\"", screen);

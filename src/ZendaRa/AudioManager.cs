@@ -112,10 +112,9 @@ namespace ZendaRa
         /// </summary>
         public void PlayMusic(MusicType musicType = MusicType.Max)
         {
-            currentMusicType = musicType;
-
             if (musicType != MusicType.Max)
             {
+                currentMusicType = musicType;
                 currentMusicId = musicIdArray[(int)musicType];
             }
 

@@ -92,7 +92,7 @@ namespace ZendaRa
             screenLimitation = new Vector2(transform.position.x - screenWidthInWorld / 2 + 0.5f, transform.position.x + screenWidthInWorld / 2 - 0.5f);
         }
 
-        void Destroy()
+        void OnDestroy()
         {
             Instance = null;
         }

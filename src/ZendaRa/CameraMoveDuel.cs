@@ -68,7 +68,7 @@ namespace ZendaRa
             Instance = this;
         }
 
-        void Destroy()
+        void OnDestroy()
         {
             Instance = null;
         }

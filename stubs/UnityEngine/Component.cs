@@ -122,7 +122,24 @@ namespace UnityEngine
                 return null;
             }
             IEnumerator routine = Engine.Call(this, m, null) as IEnumerator;
-            return routine == null ? null : StartCoroutine(routine);
+            Coroutine coroutine = routine == null ? null : StartCoroutine(routine);
+            if (coroutine != null)
+            {
+                coroutine.methodName = methodName;
+            }
+            return coroutine;
+        }
+
+        /// <summary>Stops every coroutine of this behaviour started by that method name.</summary>
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in Engine.coroutines)
+            {
+                if (c.owner == this && c.methodName == methodName)
+                {
+                    c.done = true;
+                }
+            }
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -167,6 +184,8 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal bool done;
+        /// <summary>The method name it was started by, if it was started by name.</summary>
+        internal string methodName;
         internal int waitFrame;
         internal float waitUntil = -1;
         /// <summary>The nested coroutine this one waits for, and the one waiting for this.</summary>
