@@ -173,7 +173,7 @@ public class FightSceneManager : MonoBehaviour {
 		if (round >= GameData.Instance.stageDataList.Count) {
 			round = GameData.Instance.stageDataList.Count - 1;
 		}
-		StateData sd = GameData.Instance.stageDataList [round];
+		StageData sd = GameData.Instance.stageDataList [round];
 		string playerId = GameData.Instance.profileData.CurrentCharacterId;
 		string playerGunId = GameData.Instance.profileData.CurrentGunId;
 		string playerHelmetId = GameData.Instance.profileData.CurrentHelmetId;

@@ -22,8 +22,8 @@ public class GameData : WriteableScriptableObject
     public Dictionary<string, GunData> gunDataDictionary;
     public List<HelmetData> helmetDataList;
     public Dictionary<string, HelmetData> helmetDataDictionary;
-    public List<SiginData> siginDataList;
-    public List<StateData> stageDataList;
+    public List<SignInData> siginDataList;
+    public List<StageData> stageDataList;
     public List<ExpData> expDataList;
     public Dictionary<string, ExpData> expDataDictionary;
     public IapProduct[] iapProductArray;

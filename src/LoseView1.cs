@@ -78,15 +78,3 @@ public class LoseView1 : BaseView
 		base.OnResume (context);
 	}
 }
-
-/// <summary>
-/// Context for LoseView2. Its UI type is looked up by the string name, so the name must match the
-/// registered view.
-/// </summary>
-public class LoseContext2:BaseContext
-{
-	public LoseContext2 () : base (Singleton<UIManager>.Instance.GetUIType ("LoseView2"))
-	{
-
-	}
-}

@@ -4,6 +4,18 @@ using DG.Tweening;
 using ZendaRa;
 
 /// <summary>
+/// Context for LoseView2. Its UI type is looked up by the string name, so the name must match the
+/// registered view.
+/// </summary>
+public class LoseContext2:BaseContext
+{
+	public LoseContext2 () : base (Singleton<UIManager>.Instance.GetUIType ("LoseView2"))
+	{
+
+	}
+}
+
+/// <summary>
 /// Defeat dialog offering a gun swap or a quit. Both go to the home scene, on the gun page or the
 /// mode-choice page.
 /// </summary>
@@ -63,13 +75,5 @@ public class LoseView2 : BaseView
 	public override void OnResume (BaseContext context)
 	{
 		base.OnResume (context);
-	}
-}
-
-public class LoseContext3:BaseContext
-{
-	public LoseContext3 () : base (Singleton<UIManager>.Instance.GetUIType ("LoseView3"))
-	{
-
 	}
 }

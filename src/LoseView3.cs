@@ -4,6 +4,14 @@ using DG.Tweening;
 using System.Collections.Generic;
 using ZendaRa;
 
+public class LoseContext3:BaseContext
+{
+	public LoseContext3 () : base (Singleton<UIManager>.Instance.GetUIType ("LoseView3"))
+	{
+
+	}
+}
+
 /// <summary>
 /// Revive dialog. It shows a purchase button when no lives are stored and a use-life button
 /// otherwise.
@@ -116,13 +124,5 @@ public class LoseView3 : BaseView
 	public override void OnResume (BaseContext context)
 	{
 		base.OnResume (context);
-	}
-}
-
-public class PauseContext:BaseContext
-{
-	public PauseContext () : base (Singleton<UIManager>.Instance.GetUIType ("PauseView"))
-	{
-
 	}
 }

@@ -4,6 +4,14 @@ using UnityEngine.UI;
 using DG.Tweening;
 using ZendaRa;
 
+public class PauseContext:BaseContext
+{
+	public PauseContext () : base (Singleton<UIManager>.Instance.GetUIType ("PauseView"))
+	{
+
+	}
+}
+
 /// <summary>
 /// Pause dialog with music and sound toggles, close and exit. Closing pops the context, and OnExit
 /// then resumes time.

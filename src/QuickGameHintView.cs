@@ -75,11 +75,3 @@ public class QuickGameHintView : BaseView
 		base.OnResume(context);
 	}
 }
-
-public class QuitFightSceneContext:BaseContext
-{
-	public QuitFightSceneContext () : base (Singleton<UIManager>.Instance.GetUIType ("QuitFightSceneView"))
-	{
-
-	}
-}

@@ -4,6 +4,14 @@ using UnityEngine.UI;
 using DG.Tweening;
 using ZendaRa;
 
+public class QuitFightSceneContext:BaseContext
+{
+	public QuitFightSceneContext () : base (Singleton<UIManager>.Instance.GetUIType ("QuitFightSceneView"))
+	{
+
+	}
+}
+
 /// <summary>
 /// Confirmation before leaving a fight. Confirming resets the round to 0 and goes to mode choice.
 /// Cancelling returns to the previous dialog.

@@ -32,7 +32,7 @@ public class SignInView : BaseView
 
         // The day template is filled for day 1 and copied for the others.
         Transform template = transform.Find("bg/days/day");
-        List<SiginData> days = GameData.Instance.siginDataList;
+        List<SignInData> days = GameData.Instance.siginDataList;
         claimedMarks = new List<GameObject>();
         for (int i = 0; i < days.Count; i++)
         {

@@ -4,7 +4,7 @@ using System;
 /// A level entry in stageDataList, naming a character, a gun and a blood value.
 /// </summary>
 [Serializable]
-public class StateData
+public class StageData
 {
     public string id;
     public string characterId;

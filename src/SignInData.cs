@@ -5,7 +5,7 @@ using UnityEngine;
 /// One entry of siginDataList, holding an icon name and a gold count.
 /// </summary>
 [Serializable]
-public class SiginData
+public class SignInData
 {
     public string iconName;
     public int goldCount;
