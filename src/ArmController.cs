@@ -209,7 +209,7 @@ public class ArmController : MonoBehaviour
                 bulletBornTransform = g.transform.Find("gun_point");
             }
 
-            if (pc.PlayerType == PlayerType.Me)
+            if (pc.PlayerType == PlayerType.Player)
             {
                 bulletPrefabPath = "prefab/gun/bullet_player";
             }
@@ -257,7 +257,7 @@ public class ArmController : MonoBehaviour
 
         // The player's and the enemy's recoil turn in opposite directions because the two sides
         // face each other.
-        if (playerType == PlayerType.Me)
+        if (playerType == PlayerType.Player)
         {
             iSequence.
                     Append(bigArmTransform.DOLocalRotate(new Vector3(0f, 0f, bigArmRotateZ - FireShift), 0.05f)).
@@ -515,7 +515,7 @@ public class ArmController : MonoBehaviour
 
         float z1 = transform.localRotation.eulerAngles.z;
 
-        if (playerType == PlayerType.Me)
+        if (playerType == PlayerType.Player)
         {
             // The 50-degree flinch goes away from the side the arm points to; the player splits at
             // 90 degrees, the enemy at 270, because the two face opposite ways.
@@ -671,7 +671,7 @@ public class ArmController : MonoBehaviour
 
 		attackValue = gunData.attackValue;
 
-		// Picks one of 13 shot sounds, enum values 7 through 19, once per gun, not per shot.
-		gunShootSound = (ToneType)(UnityEngine.Random.Range(0, 13) + 7);
+		// Picks one of 13 shot sounds, shoot1 through shoot13, once per gun, not per shot.
+		gunShootSound = ToneType.shoot1 + UnityEngine.Random.Range(0, 13);
     }
 }

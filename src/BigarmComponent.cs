@@ -62,13 +62,11 @@ public class BigarmComponent : BodyComponent
 
     public override void Shooted(Projectile projectile)
     {
-        Transform fromTransform = projectile.transform;
-
         float bloodReduceValue = projectile.AttackValue * GameData.Instance.dataUnion.bloodUpLimbFractor;
 
         playerController.BloodCount -= bloodReduceValue;
 
-        Vector3 worldPosition = projectile.transform.GetComponent<Projectile>().GetBulletHitPosition();
+        Vector3 worldPosition = projectile.GetBulletHitPosition();
 
         Vector3 v = transform.InverseTransformPoint(worldPosition);
 
@@ -194,7 +192,7 @@ public class BigarmComponent : BodyComponent
 
         // The player's wound spots are mirrored in x and rotation to match a mirrored arm; e.g.
         // Front2 at (-0.058, -0.02) with 10.3 degrees becomes (0.058, -0.02) with -10.3.
-        if (playerController.PlayerType == PlayerType.Me)
+        if (playerController.PlayerType == PlayerType.Player)
         {
             woundPosition = new Vector3(-woundPosition.x, woundPosition.y, woundPosition.z);
 
@@ -223,7 +221,7 @@ public class BigarmComponent : BodyComponent
             // The blood spray points back along the hit angle, 180 degrees off from it.
             ParticleManager.Instance.PlayEffect(ParticleType.HeadShootBloodDirectional, bloodPosition, Quaternion.Euler(new Vector3(angle - 180, 90, 0)));
 
-            if (playerController.PlayerType == PlayerType.Me)
+            if (playerController.PlayerType == PlayerType.Player)
             {
                 //添加刀孔
                 if (GameData.Instance.gameMode == GameMode.KnifeGame)

@@ -265,13 +265,13 @@ public class BodyComponent : MonoBehaviour
 				break;
 			}
 
-			// Enemy and Self share the same limits here; a PlayerType that is neither leaves both
+			// Enemy and Player share the same limits here; a PlayerType that is neither leaves both
 			// limits at 0.
 			if (playerController.PlayerType == PlayerType.Enemy) {
 				hiplimit.min = -30f;
 				hiplimit.max = 30f;
 
-			} else if (playerController.PlayerType == PlayerType.Self) {
+			} else if (playerController.PlayerType == PlayerType.Player) {
 				hiplimit.min = -30f;
 				hiplimit.max = 30f;
 			}
@@ -287,14 +287,14 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Woman:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					frontJoint.anchor = new Vector2 (0, -0.09f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					frontJoint.anchor = new Vector2 (0, -0.09f);
 				}
 				break;
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					frontJoint.anchor = new Vector2 (-0.02f, -0.02f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					frontJoint.anchor = new Vector2 (-0.02f, -0.02f);
 				}
 				break;
@@ -305,7 +305,7 @@ public class BodyComponent : MonoBehaviour
 			if (playerController.PlayerType == PlayerType.Enemy) {
 				frontHiplimit.min = -75;
 				frontHiplimit.max = 90;
-			} else if (playerController.PlayerType == PlayerType.Self) {
+			} else if (playerController.PlayerType == PlayerType.Player) {
 				frontHiplimit.min = -90;
 				frontHiplimit.max = 75;
 			}
@@ -319,14 +319,14 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Woman:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					backJoint.anchor = new Vector2 (0, -0.09f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					backJoint.anchor = new Vector2 (0, -0.09f);
 				}
 				break;
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					backJoint.anchor = new Vector2 (-0.02f, -0.02f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					backJoint.anchor = new Vector2 (-0.02f, -0.02f);
 				}
 				break;
@@ -335,7 +335,7 @@ public class BodyComponent : MonoBehaviour
 			if (playerController.PlayerType == PlayerType.Enemy) {
 				backHiplimit.min = -115f;
 				backHiplimit.max = 50;
-			} else if (playerController.PlayerType == PlayerType.Self) {
+			} else if (playerController.PlayerType == PlayerType.Player) {
 				backHiplimit.min = -50;
 				backHiplimit.max = 115;
 			}
@@ -377,14 +377,14 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Woman:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					frontJoint.anchor = new Vector2 (-0.17f, 0.47f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					frontJoint.anchor = new Vector2 (-0.17f, 0.47f);
 				}
 				break;
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					frontJoint.anchor = new Vector2 (-0.23f, 0.32f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					frontJoint.anchor = new Vector2 (-0.23f, 0.32f);
 				}
 				break;
@@ -403,14 +403,14 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Woman:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					backJoint.anchor = new Vector2 (-0.17f, 0.47f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					backJoint.anchor = new Vector2 (-0.17f, 0.47f);
 				}
 				break;
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					backJoint.anchor = new Vector2 (-0.23f, 0.32f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					backJoint.anchor = new Vector2 (-0.23f, 0.32f);
 				}
 				break;
@@ -439,7 +439,7 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					joint.anchor = new Vector2 (-0.03f, -0.49f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					joint.anchor = new Vector2 (-0.03f, -0.49f);
 				}
 				break;
@@ -449,7 +449,7 @@ public class BodyComponent : MonoBehaviour
 			if (playerController.PlayerType == PlayerType.Enemy) {
 				limit.min = 130;
 				limit.max = -10;
-			} else if (playerController.PlayerType == PlayerType.Self) {
+			} else if (playerController.PlayerType == PlayerType.Player) {
 				limit.min = 10;
 				limit.max = -130;
 			}
@@ -492,7 +492,7 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					joint.anchor = new Vector2 (-0.03f, -0.49f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					joint.anchor = new Vector2 (-0.03f, -0.49f);
 				}
 				break;
@@ -500,7 +500,7 @@ public class BodyComponent : MonoBehaviour
 			if (playerController.PlayerType == PlayerType.Enemy) {
 				limit.min = 130;
 				limit.max = -10;
-			} else if (playerController.PlayerType == PlayerType.Self) {
+			} else if (playerController.PlayerType == PlayerType.Player) {
 				limit.min = 10;
 				limit.max = -130;
 			}
@@ -544,7 +544,7 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					joint.anchor = new Vector2 (-0.03f, -0.32f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					joint.anchor = new Vector2 (-0.03f, -0.32f);
 				}
 				break;
@@ -552,7 +552,7 @@ public class BodyComponent : MonoBehaviour
 			if (playerController.PlayerType == PlayerType.Enemy) {
 				limit.min = -40;
 				limit.max = 90;
-			} else if (playerController.PlayerType == PlayerType.Self) {
+			} else if (playerController.PlayerType == PlayerType.Player) {
 				limit.min = -90;
 				limit.max = 40;
 			}
@@ -572,14 +572,14 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Woman:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					joint2.anchor = new Vector2 (-0.03f, -0.27f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					joint2.anchor = new Vector2 (-0.03f, -0.27f);
 				}
 				break;
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					joint2.anchor = new Vector2 (-0.033f, -0.39f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					joint2.anchor = new Vector2 (-0.033f, -0.39f);
 				}
 				break;
@@ -602,7 +602,7 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					joint.anchor = new Vector2 (-0.03f, -0.32f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					joint.anchor = new Vector2 (-0.03f, -0.32f);
 				}
 				break;
@@ -611,7 +611,7 @@ public class BodyComponent : MonoBehaviour
 				limit.min = -40;
 				limit.max = 90;
 
-			} else if (playerController.PlayerType == PlayerType.Self) {
+			} else if (playerController.PlayerType == PlayerType.Player) {
 				limit.min = -90;
 				limit.max = 40;
 			}
@@ -629,14 +629,14 @@ public class BodyComponent : MonoBehaviour
 			case SkeletonType.Woman:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					joint2.anchor = new Vector2 (-0.03f, -0.27f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					joint2.anchor = new Vector2 (-0.03f, -0.27f);
 				}
 				break;
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
 					joint2.anchor = new Vector2 (-0.033f, -0.39f);
-				} else if (playerController.PlayerType == PlayerType.Self) {
+				} else if (playerController.PlayerType == PlayerType.Player) {
 					joint2.anchor = new Vector2 (-0.033f, -0.39f);
 				}
 				break;

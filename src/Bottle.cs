@@ -47,7 +47,7 @@ public class Bottle:MonoBehaviour
 		// Range(0, 4) yields 0 to 3, so the four sound entries from bottle_broken_1 on must be
 		// consecutive in ToneType.
 		int randomNum = UnityEngine.Random.Range (0, 4);
-		ToneType type = (ToneType)(randomNum + ToneType.bottle_broken_1);
+		ToneType type = randomNum + ToneType.bottle_broken_1;
 		AudioManager.Instance.PlayTone(type);
 	}
 

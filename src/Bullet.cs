@@ -23,7 +23,7 @@ public class Bullet : Projectile
         speedFractor = speed;
         // Example: velocityBase (1,0,0) with speed 3 gives (3,0,0); bulletVelocity is fixed here
         // and does not follow later physics changes.
-        bulletVelocity = velocityBase * (float)speedFractor;     //子弹的实时速度bulletVelocity
+        bulletVelocity = velocityBase * speedFractor;     //子弹的实时速度bulletVelocity
         RigidBody.velocity = bulletVelocity;    //子弹速度
         // Both timers run by name, so Remove must cancel "Remove" itself to stop a second removal
         // after an earlier hit.
@@ -110,9 +110,9 @@ public class Bullet : Projectile
 
     private void BulletFlyAway()  //飞过身边的声音    随机播放一个声音
     {
-        // id is 0..9, so ten consecutive ToneType values starting at 82 must be whiz sounds.
+        // id is 0..9, so the ten ToneType values from whiz1 on must be whiz sounds.
         int id = Random.Range(0, 10);
-        AudioManager.Instance.PlayTone((ToneType)(id + 82));
+        AudioManager.Instance.PlayTone(ToneType.whiz1 + id);
     }
 
     /// <summary>

@@ -65,10 +65,9 @@ public class CameraManager : MonoBehaviour
         Utility.CameraDistance = Mathf.Abs(mainCamera.transform.position.z);
     }
 
-    Vector3 ScreenToWorld(Vector3 tAxis)
+    Vector3 ScreenToWorld(Vector3 screenPosition)
     {
-        tAxis.z = 10;//因为屏幕本身是二维的，所以点击是只有XY轴数值，那么转换到世界三维坐标，是不够的，需要指定Z轴的坐标，一般情况可以指定为摄像机于世界原点的距离作为Z       
-        Vector3 Apsition = mainCamera.ScreenToWorldPoint(tAxis);
-        return Apsition;
+        screenPosition.z = 10;//因为屏幕本身是二维的，所以点击是只有XY轴数值，那么转换到世界三维坐标，是不够的，需要指定Z轴的坐标，一般情况可以指定为摄像机于世界原点的距离作为Z       
+        return mainCamera.ScreenToWorldPoint(screenPosition);
     }
 }

@@ -140,8 +140,7 @@ public class CharacterData : ZendaRaObject
             {
                 if (i == list.Count - 1)
                 {
-                    exp = list[i];
-                    return exp;
+                    return list[i];
                 }
                 exp -= list[i];
                 continue;
@@ -176,7 +175,7 @@ public class CharacterData : ZendaRaObject
     void InsertToDatabase()
     {
         string owner = own ? "1" : "0";
-        using (IDataReader reader = dbAccess.InsertIntoSpecific("character", new string[] { "id", "exp", "own" }, new string[] { id + "", CurrentExp + "", owner + "" }))
+        using (IDataReader reader = dbAccess.InsertIntoSpecific("character", new string[] { "id", "exp", "own" }, new string[] { id + "", CurrentExp + "", owner }))
         {
         }
     }

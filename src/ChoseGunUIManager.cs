@@ -187,7 +187,7 @@ public class ChoseGunUIManager : MonoBehaviour
     /// </summary>
     public void OnPurchaseEnd(object sender, EventArgs args)
     {
-        IapEventArgs eventArgs = (IapEventArgs)(object)args;
+        IapEventArgs eventArgs = (IapEventArgs)args;
 
         if (eventArgs.Success && eventArgs.IapProduct == currentIapProduct)
         {

@@ -163,7 +163,7 @@ public class ChoseHelmetUIManager : MonoBehaviour
     /// </summary>
     public void OnPurchaseEnd(object sender, EventArgs args)
     {
-        IapEventArgs eventArgs = (IapEventArgs)(object)args;
+        IapEventArgs eventArgs = (IapEventArgs)args;
 
         if (eventArgs.Success && eventArgs.IapProduct == currentIapProduct)
         {
@@ -208,7 +208,7 @@ public class ChoseHelmetUIManager : MonoBehaviour
         occludedAreaValue.text = helmetInfo.size + "%";
 
         // For example, a bloodAdd of 50 against a helmetBloodMax of 200 fills 0.25.
-        bloodProgressBar.fillAmount = helmetInfo.bloodAdd * 1.0f / GameData.Instance.globalData.helmetBloodMax;
+        bloodProgressBar.fillAmount = helmetInfo.bloodAdd / GameData.Instance.globalData.helmetBloodMax;
         bloodValue.text = helmetInfo.bloodAdd + "";
 
         describeText.text = LTLocalization.GetText("19");

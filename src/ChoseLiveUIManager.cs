@@ -106,7 +106,7 @@ public class ChoseLiveUIManager : MonoBehaviour
     /// </summary>
     public void OnPurchaseEnd(object sender, EventArgs args)
     {
-        IapEventArgs eventArgs = (IapEventArgs)(object)args;
+        IapEventArgs eventArgs = (IapEventArgs)args;
 
         if (eventArgs.Success && eventArgs.IapProduct == currentIapProduct)
         {

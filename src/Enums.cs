@@ -1,17 +1,14 @@
 /// <summary>
-/// The side a fighter is on. The player's side is written Player, Me and Self in the scripts: one
-/// value under three names.
+/// The side a fighter is on.
 /// </summary>
 public enum PlayerType
 {
     Player,
     Enemy,
-    Me = Player,
-    Self = Player,
 }
 
 /// <summary>
-/// The two character rigs; code compares SkType with 0 for Man.
+/// The two character rigs.
 /// </summary>
 public enum SkeletonType
 {

@@ -119,14 +119,14 @@ public class FightSceneManager : MonoBehaviour {
 		int enemyBloodCount = playerBloodCount + Random.Range (GameData.Instance.globalData.quickGameBloodRangeX, GameData.Instance.globalData.quickGameBloodRangeY);
 
 		var playerPrefab = Resources.Load ("prefab/player/player" + playerId) as GameObject;
-		var playerObject = GameObject.Instantiate (playerPrefab) as GameObject;
+		var playerObject = GameObject.Instantiate (playerPrefab);
 		var pController = playerObject.GetComponent<PlayerController> ();
 		pController.transform.localPosition = new Vector3 (-5f, -3f, 0);
 		pController.transform.localScale = Vector3.one * 0.01f;
 		pController.Init (playerId, playerGunId, playerHelmetId, playerBloodCount, PlayerType.Player, 0);
 
 		var enemyPrefab = Resources.Load ("prefab/player/player" + enemyId) as GameObject;
-		var enemyObject = GameObject.Instantiate (enemyPrefab) as GameObject;
+		var enemyObject = GameObject.Instantiate (enemyPrefab);
 		var eController = enemyObject.GetComponent<PlayerController> ();
 		eController.transform.localPosition = new Vector3 (5f, -3f, 0);
 		eController.transform.localScale = Vector3.one * 0.01f;
@@ -186,14 +186,14 @@ public class FightSceneManager : MonoBehaviour {
 		int enemyBloodCount = sd.blood;
 
 		var playerPrefab = Resources.Load ("prefab/player/player" + playerId) as GameObject;
-		var playerObject = GameObject.Instantiate (playerPrefab) as GameObject;
+		var playerObject = GameObject.Instantiate (playerPrefab);
 		var pController = playerObject.GetComponent<PlayerController> ();
 		pController.transform.localPosition = new Vector3 (-5f, -3f, 0);
 		pController.transform.localScale = Vector3.one * 0.01f;
 		pController.Init (playerId, playerGunId, playerHelmetId, playerBloodCount, PlayerType.Player, 0);
 
 		var enemyPrefab = Resources.Load ("prefab/player/player" + enemyId) as GameObject;
-		var enemyObject = GameObject.Instantiate (enemyPrefab) as GameObject;
+		var enemyObject = GameObject.Instantiate (enemyPrefab);
 		var eController = enemyObject.GetComponent<PlayerController> ();
 		eController.transform.localPosition = new Vector3 (5f, -3f, 0);
 		eController.transform.localScale = Vector3.one * 0.01f;
@@ -242,14 +242,14 @@ public class FightSceneManager : MonoBehaviour {
 		int enemyBloodCount = GameData.Instance.characterDataDictionary [enemyId].blood;
 
 		var playerPrefab = Resources.Load ("prefab/player/player" + playerId) as GameObject;
-		var playerObject = GameObject.Instantiate (playerPrefab) as GameObject;
+		var playerObject = GameObject.Instantiate (playerPrefab);
 		var pController = playerObject.GetComponent<PlayerController> ();
 		pController.transform.localPosition = new Vector3 (-10f, -3f, 0);
 		pController.transform.localScale = Vector3.one * 0.01f;
 		pController.Init (playerId, playerGunId, playerHelmetId, playerBloodCount, PlayerType.Player, 0);
 
 		var enemyPrefab = Resources.Load ("prefab/player/player" + enemyId) as GameObject;
-		var enemyObject = GameObject.Instantiate (enemyPrefab) as GameObject;
+		var enemyObject = GameObject.Instantiate (enemyPrefab);
 		var eController = enemyObject.GetComponent<PlayerController> ();
 		eController.transform.localPosition = new Vector3 (10f, -3f, 0);
 		eController.transform.localScale = Vector3.one * 0.01f;
@@ -268,12 +268,11 @@ public class FightSceneManager : MonoBehaviour {
 		}
 		eController.Active = true;
 		pController.Active = true;
-		// This is the number of birds spawned. It must match BirdMaxCount, or the fail check after
-		// the timer gives the wrong result.
-		birdCount = 6;
+		// This is the number of birds spawned; the fail check after the timer compares with it.
+		birdCount = BirdMaxCount;
 		GameObject birdPrefab = Resources.Load ("prefab/bonus/bird") as GameObject;
 		for (int i = 0; i < birdCount; i++) {
-			GameObject bird = GameObject.Instantiate (birdPrefab) as GameObject;
+			GameObject bird = GameObject.Instantiate (birdPrefab);
 			bird.transform.localScale = Vector3.one * 0.5f;
 			bird.transform.localPosition = eController.transform.localPosition + new Vector3 (Random.Range (-1f, 1f), Random.Range (3f, 5f), 0);
 			Bird b = bird.GetComponent<Bird> ();
@@ -284,8 +283,7 @@ public class FightSceneManager : MonoBehaviour {
 		}
 		yield return new WaitForSeconds (BirdShootTime);
 		// birdCount only goes down when a bird's shoot event fires. The mode is lost only if no
-		// bird was hit within BirdShootTime seconds, so one hit is enough to win. The comparison
-		// uses BirdMaxCount, so the literal 6 used to spawn the birds has to stay equal to it.
+		// bird was hit within BirdShootTime seconds, so one hit is enough to win.
 		if (birdCount >= BirdMaxCount) {
 			OnFightFail ();
 		} else {
@@ -302,7 +300,7 @@ public class FightSceneManager : MonoBehaviour {
 		int playerBloodCount = playerCharacterData.ExpToLevel () * playerCharacterData.levelUpBlood + playerCharacterData.blood + GameData.Instance.helmetDataDictionary [playerHelmetId].bloodAdd;
 
 		var playerPrefab = Resources.Load ("prefab/player/player" + playerId) as GameObject;
-		var playerObject = GameObject.Instantiate (playerPrefab) as GameObject;
+		var playerObject = GameObject.Instantiate (playerPrefab);
 		var pController = playerObject.GetComponent<PlayerController> ();
 		pController.transform.localPosition = new Vector3 (-9f, -3f, 0);
 		pController.transform.localScale = Vector3.one * 0.01f;
@@ -314,7 +312,7 @@ public class FightSceneManager : MonoBehaviour {
 		int enemyBloodCount = GameData.Instance.characterDataDictionary [enemyId].blood;
 
 		var enemyPrefab = Resources.Load ("prefab/player/player" + enemyId) as GameObject;
-		var enemyObject = GameObject.Instantiate (enemyPrefab) as GameObject;
+		var enemyObject = GameObject.Instantiate (enemyPrefab);
 		var eController = enemyObject.GetComponent<PlayerController> ();
 		eController.transform.localPosition = new Vector3 (9f, -3f, 0);
 		eController.transform.localScale = Vector3.one * 0.01f;
@@ -385,7 +383,7 @@ public class FightSceneManager : MonoBehaviour {
 		int playerBloodCount = playerCharacterData.ExpToLevel () * playerCharacterData.levelUpBlood + playerCharacterData.blood + GameData.Instance.helmetDataDictionary [playerHelmetId].bloodAdd;
 
 		var playerPrefab = Resources.Load ("prefab/player/player" + playerId) as GameObject;
-		var playerObject = GameObject.Instantiate (playerPrefab) as GameObject;
+		var playerObject = GameObject.Instantiate (playerPrefab);
 		var pController = playerObject.GetComponent<PlayerController> ();
 		pController.transform.localPosition = new Vector3 (-7f, -3f, 0);
 		pController.transform.localScale = Vector3.one * 0.01f;
@@ -400,7 +398,7 @@ public class FightSceneManager : MonoBehaviour {
 		int enemyBloodCount = GameData.Instance.characterDataDictionary [enemyId].blood;
 
 		var enemyPrefab = Resources.Load ("prefab/player/player" + enemyId) as GameObject;
-		var enemyObject = GameObject.Instantiate (enemyPrefab) as GameObject;
+		var enemyObject = GameObject.Instantiate (enemyPrefab);
 		var eController = enemyObject.GetComponent<PlayerController> ();
 		eController.transform.localPosition = new Vector3 (7f, -3f, 0);
 		eController.transform.localScale = Vector3.one * 0.01f;

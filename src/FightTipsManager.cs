@@ -80,7 +80,7 @@ public class FightTipsManager : MonoBehaviour
         else
         {
             GameObject tipsObj = Resources.Load("View/FightScene/fightTipDisplay") as GameObject;
-            GameObject obj = Instantiate(tipsObj) as GameObject;
+            GameObject obj = Instantiate(tipsObj);
             Transform parent = GameObject.FindGameObjectWithTag("UIRoot").transform;
             RectTransform trans = obj.GetComponent<RectTransform>();
             trans.SetParent(parent, false);

@@ -335,9 +335,9 @@ public class FightView : BaseView
         enemyImage.sprite = Resources.Load<Sprite>("Texture/character/" + GameData.Instance.characterDataDictionary[enemyController.CharactorId].iconName);
         enemyImage.SetNativeSize();
 
-        int num = GameData.Instance.profileData.Round;
+        int round = GameData.Instance.profileData.Round;
         // The shown stage is one more than the stored round, so round 0 is displayed as stage 1.
-        stageNumText.text = LTLocalization.GetText("46") + " " + (num + 1);
+        stageNumText.text = LTLocalization.GetText("46") + " " + (round + 1);
 
         // These totals are captured by the callbacks below, so they persist across hits for this
         // fight only. Each DrawUI call starts them again at 0.
@@ -538,7 +538,7 @@ public class FightView : BaseView
 				shootBirdPanel.gameObject.SetActive (true);
 				healthBarObject.gameObject.SetActive(false);
 				enemyCapasityObj.SetActive (false);
-				birdPrice.text = GameData.Instance.valueExpDataList [3].goldValue + "";
+				birdPrice.text = GameData.Instance.valueExpDataList [(int)ValueExpType.HitBird].goldValue + "";
 				playerCapasityText.text = playerController.frontArmController.BulletCount + "";
 				playerController.FireEvent = (() =>
 					{
@@ -549,7 +549,7 @@ public class FightView : BaseView
 				shootBottlePanel.gameObject.SetActive (true);
 				healthBarObject.gameObject.SetActive(false);
 				enemyCapasityObj.SetActive (false);
-				bottlePrice.text = GameData.Instance.valueExpDataList [4].goldValue + "";
+				bottlePrice.text = GameData.Instance.valueExpDataList [(int)ValueExpType.HitBottle].goldValue + "";
 				playerCapasityText.text = playerController.frontArmController.BulletCount + "";
 				playerController.FireEvent = (() =>
 					{
@@ -560,7 +560,7 @@ public class FightView : BaseView
 				shootKnifePanel.gameObject.SetActive (true);
 				healthBarObject.gameObject.SetActive(false);
 				enemyCapasityObj.SetActive (false);
-				knifePrice.text = GameData.Instance.valueExpDataList [5].goldValue + "";
+				knifePrice.text = GameData.Instance.valueExpDataList [(int)ValueExpType.HitKnife].goldValue + "";
 				playerCapasityText.text = playerController.frontArmController.BulletCount + "";
 				playerController.FireEvent = (() =>
 					{

@@ -51,7 +51,6 @@ public class ForearmComponent : BodyComponent  //手臂组件   控制手臂伤�
     public override void Shooted(Projectile projectile)
     {
 
-        var ptf = projectile.transform;
         float damage = projectile.AttackValue * GameData.Instance.dataUnion.bloodUpLimbFractor;
 
      
@@ -59,7 +58,7 @@ public class ForearmComponent : BodyComponent  //手臂组件   控制手臂伤�
 
         // The hit point is taken in forearm local space, so the angle below is measured from the
         // arm's local up axis.
-        var p = transform.InverseTransformPoint(ptf.GetComponent<Projectile>().GetBulletHitPosition());
+        var p = transform.InverseTransformPoint(projectile.GetBulletHitPosition());
 
      // eulerAngles.z is in 0..360; a value of exactly 0 matches neither range and keeps Front2.
      var angle = Quaternion.FromToRotation(Vector3.up, p).eulerAngles.z;//参数为向量之间的偏移角度    可以看为子弹位置对于胳膊的位置角度

@@ -59,7 +59,7 @@ public class GoldPanel : MonoBehaviour {
     public void Init()
     {
         newGoldInt = GameData.Instance.dataUnion.CoinCache;
-        newGold = newGoldInt * 1f;
+        newGold = newGoldInt;
         oldGold = newGold;
         goldText.text = GameData.Instance.dataUnion.CoinCache + "";
     }

@@ -82,7 +82,7 @@ public class HUDText : MonoBehaviour
         hudText.transform.SetParent(targetPoint);
         hudText.transform.localPosition = Vector3.zero;
         hudText.transform.localRotation = Quaternion.identity;
-        txt = (Text)hudText.AddComponent<Text>();
+        txt = hudText.AddComponent<Text>();
         RectTransform t = txt.GetComponent<RectTransform>();
         t.anchorMin = Vector2.zero;
         t.anchorMax = Vector2.one;

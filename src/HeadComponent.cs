@@ -112,8 +112,6 @@ public class HeadComponent : BodyComponent   //头部
     /// <param name="projectile">弹道方向 弹道速度 伤害   ：枪</param>
     public override void Shooted(Projectile projectile)
     {
-        var ptf = projectile.transform;
-
         // The head keeps one Wound entry, created on the first hit with level 0.
         if (woundList.Count <= 0)
         {
@@ -129,7 +127,7 @@ public class HeadComponent : BodyComponent   //头部
 
           playerController.BloodCount -= damage;    //扣除血量
 
-        var p = transform.InverseTransformPoint(ptf.GetComponent<Projectile>().GetBulletHitPosition());
+        var p = transform.InverseTransformPoint(projectile.GetBulletHitPosition());
 
         var angle = Quaternion.FromToRotation(Vector3.up, p).eulerAngles.z;//获取角度    从Vector3.up旋转到p  
 

@@ -245,8 +245,8 @@ public class HomeSceneMainMenuView : BaseView
         weaponObj.transform.localPosition = Vector3.zero;
         weaponObj.transform.localScale = Vector3.one;
 
-        // SkType 0 holds the gun level; other values tilt it 25 degrees.
-        if (characterObj.GetComponent<PlayerController>().SkType == 0)
+        // The Man skeleton holds the gun level; other values tilt it 25 degrees.
+        if (characterObj.GetComponent<PlayerController>().SkType == SkeletonType.Man)
         {
             weaponObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
         }

@@ -44,11 +44,10 @@ public class Knife : Projectile
 
         ZendaRa.ParticleManager.Instance.PlayCoinBurst(gold, transform.position);    //金币粒子特效
 
-        // id is 0..2, so three consecutive ToneType values from 112 must be knife hit sounds.
+        // id is 0..2, so the three ToneType values from knifehit1 on must be knife hit sounds.
         int id = Random.Range(0, 3);
 
-        ZendaRa.ToneType type = (ZendaRa.ToneType)(id + 112);
-        ZendaRa.AudioManager.Instance.PlayTone(type);
+        ZendaRa.AudioManager.Instance.PlayTone(ZendaRa.ToneType.knifehit1 + id);
     }
 
 

@@ -175,7 +175,7 @@ public class PlayerController : MonoBehaviour
                 break;
         }
         //随机语言（权限控制）
-        ToneType toneType = (ToneType)(UnityEngine.Random.Range(0, 9) + 25);
+        ToneType toneType = ToneType.hurt1 + UnityEngine.Random.Range(0, 9);
         BodyComponent component = target.GetComponent<BodyComponent>();
         switch (component.bodyType)
         {
@@ -392,7 +392,7 @@ public class PlayerController : MonoBehaviour
 
                 break;
         }
-        (headComponent as HeadComponent).Shooted(projectile);
+        headComponent.Shooted(projectile);
         projectile.Remove();
         // Each head hit restarts the one-second swim window.
         EnSwim();
@@ -463,7 +463,7 @@ public class PlayerController : MonoBehaviour
                 DisableAnimator();
                 break;
         }
-        (bodyComponent as TrunkComponent).Shooted(projectile);
+        bodyComponent.Shooted(projectile);
         projectile.Remove();
     }
 
@@ -512,7 +512,7 @@ public class PlayerController : MonoBehaviour
                 thigh.GetComponent<BodyComponent>().Rgdbody2D.AddForce(bulletVelocity*20);
                 break;
         }
-        (thigh.GetComponent<BodyComponent>()).Shooted(projectile);
+        thigh.GetComponent<BodyComponent>().Shooted(projectile);
         projectile.Remove();
     }
 
@@ -846,14 +846,12 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    Vector3 ScreenToWorld(Vector3 tAxis)
+    Vector3 ScreenToWorld(Vector3 screenPosition)
     {
         // ScreenToWorldPoint needs a z distance from the camera, or with a perspective camera it
         // returns the camera position.
-        tAxis.z = Utility.CameraDistance;
-        Vector3 worldCameraAxis = mainCamera.ScreenToWorldPoint(tAxis);
-
-        return worldCameraAxis;
+        screenPosition.z = Utility.CameraDistance;
+        return mainCamera.ScreenToWorldPoint(screenPosition);
     }
 
     public float GetMaxBodyPosition()
@@ -992,8 +990,8 @@ public class PlayerController : MonoBehaviour
     public void ShotYell()
     {
         // tone is 0..3, so each character gets a block of four tones. For example, "101" plays
-        // 50..53. "117" shares the block of "101", and characters "102", "104" and "106" share one
-        // block.
+        // voice101_1..voice101_4. "117" shares the block of "101", and characters "102", "104" and
+        // "106" share one block.
         int tone = UnityEngine.Random.Range(0, 4);
         ToneType toneType;
         if (SkType == SkeletonType.Man)
@@ -1001,43 +999,43 @@ public class PlayerController : MonoBehaviour
             switch (charactorId)
             {
                 case "101":
-                    toneType = (ToneType)(tone + 50);
+                    toneType = ToneType.voice101_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "103":
-                    toneType = (ToneType)(tone + 46);
+                    toneType = ToneType.voice103_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "105":
-                    toneType = (ToneType)(tone + 54);
+                    toneType = ToneType.voice105_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "108":
-                    toneType = (ToneType)(tone + 62);
+                    toneType = ToneType.voice108_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "110":
-                    toneType = (ToneType)(tone + 58);
+                    toneType = ToneType.voice110_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "111":
-                    toneType = (ToneType)(tone + 78);
+                    toneType = ToneType.voice111_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "112":
-                    toneType = (ToneType)(tone + 74);
+                    toneType = ToneType.voice112_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "113":
-                    toneType = (ToneType)(tone + 70);
+                    toneType = ToneType.voice113_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "116":
-                    toneType = (ToneType)(tone + 66);
+                    toneType = ToneType.voice116_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "117":
-                    toneType = (ToneType)(tone + 50);
+                    toneType = ToneType.voice101_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
 
@@ -1050,14 +1048,14 @@ public class PlayerController : MonoBehaviour
                 case "102":
                 case "104":
                 case "106":
-                    toneType = (ToneType)(tone + 38);
+                    toneType = ToneType.voice102_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
                 case "107":
                 case "109":
                 case "114":
                 case "115":
-                    toneType = (ToneType)(tone + 42);
+                    toneType = ToneType.voice107_1 + tone;
                     AudioManager.Instance.PlayTone(toneType);
                     break;
             }

@@ -97,7 +97,7 @@ public class ShankComponent : BodyComponent
 
         ShankWound tw = ShankWound.Front1;
 
-        // Enemy and Self swap front and back, because the sprites face opposite ways and the same
+        // Enemy and Player swap front and back, because the sprites face opposite ways and the same
         // local angle lands on the opposite side of the leg.
         if (angle <= angle1 && angle > angle0)
         {
@@ -145,14 +145,14 @@ public class ShankComponent : BodyComponent
         Sprite sprite = null;
         Vector3 rotation = Vector3.zero;
         bool isFilpX = false;
-        // Enemy sprites start flipped, and back wounds flip again below, so Self back wounds end
+        // Enemy sprites start flipped, and back wounds flip again below, so Player back wounds end
         // up flipped and Enemy back wounds do not.
         if (playerController.PlayerType == PlayerType.Enemy)
         {
             isFilpX = true;
         }
         bool hasEffectDelay = false;
-        if (playerController.SkType == 0)
+        if (playerController.SkType == SkeletonType.Man)
         {
             switch (tw)
             {
@@ -215,9 +215,9 @@ public class ShankComponent : BodyComponent
             }
         }
 
-        // Self is mirrored across the local Y axis. Negating z keeps the tilt matching the
+        // Player is mirrored across the local Y axis. Negating z keeps the tilt matching the
         // mirrored spot, e.g. 344.6 becomes -344.6, the same as 15.4.
-        if (playerController.PlayerType == PlayerType.Self)
+        if (playerController.PlayerType == PlayerType.Player)
         {
             position = new Vector3(-position.x, position.y, position.z);
             rotation = new Vector3(rotation.x, rotation.y, - rotation.z);
@@ -240,8 +240,8 @@ public class ShankComponent : BodyComponent
             // The rotation turns the spray away from the hit point: the hit angle minus 180, with
             // a 90 degree yaw that aims it into the 2D plane.
             ParticleManager.Instance.PlayEffect(ParticleType.BodyShootBlood, worldPos, Quaternion.Euler(new Vector3(angle - 180, 90, 0)));
-            // Knives stick only on the Self character, and only in knife mode.
-            if (playerController.PlayerType == PlayerType.Self && GameData.Instance.gameMode == GameMode.KnifeGame)
+            // Knives stick only on the Player character, and only in knife mode.
+            if (playerController.PlayerType == PlayerType.Player && GameData.Instance.gameMode == GameMode.KnifeGame)
             {
                 playerController.AddKnife(go.transform, sr.sortingOrder, hasEffectDelay);
             }

@@ -59,9 +59,9 @@ public class ShoesComponent : BodyComponent
         Vector3 rotation = Vector3.zero;
         bool isFilpX = false;
 
-        // A skeleton type that is neither 0 nor Woman keeps the zero position and rotation, which
+        // A skeleton type that is neither Man nor Woman keeps the zero position and rotation, which
         // puts the mark at the part's origin.
-        if (playerController.SkType == 0)
+        if (playerController.SkType == SkeletonType.Man)
         {
             position = position_man;
             rotation = rotation_man;
@@ -77,9 +77,9 @@ public class ShoesComponent : BodyComponent
             isFilpX = true;
         }
 
-        // Self is mirrored across local Y in the same way as the other limbs, so the offsets are
+        // Player is mirrored across local Y in the same way as the other limbs, so the offsets are
         // authored for the Enemy facing.
-        if (playerController.PlayerType == PlayerType.Self)
+        if (playerController.PlayerType == PlayerType.Player)
         {
             position = new Vector3(-position.x, position.y, position.z);
             rotation = new Vector3(rotation.x, rotation.y,  -rotation.z);
@@ -100,7 +100,7 @@ public class ShoesComponent : BodyComponent
             //blood
             Vector3 worldPos = transform.TransformPoint(position);
             ParticleManager.Instance.PlayEffect(ParticleType.BodyShootBlood, worldPos, Quaternion.Euler(new Vector3(angle - 180, 90, 0)));
-            if (playerController.PlayerType == PlayerType.Self && GameData.Instance.gameMode == GameMode.KnifeGame)
+            if (playerController.PlayerType == PlayerType.Player && GameData.Instance.gameMode == GameMode.KnifeGame)
             {
                 // Shoe knives never wait for a delay, unlike back wounds on the other parts.
                 playerController.AddKnife(go.transform, sr.sortingOrder, false);

@@ -78,7 +78,7 @@ public class ThighComponent : BodyComponent
 
         ThighWound tw = ThighWound.Front1;
 
-        // Enemy maps the front half of the bands to Front and Self to Back, because the two sides
+        // Enemy maps the front half of the bands to Front and Player to Back, because the two sides
         // face opposite directions.
         if (angle <= angle1 && angle > angle0)
         {
@@ -126,14 +126,14 @@ public class ThighComponent : BodyComponent
         Sprite sprite = null;
         Vector3 rotation = Vector3.zero;
         bool isFilpX = false;
-        // Back cases invert this flag, which leaves Self back wounds flipped and Enemy back wounds
+        // Back cases invert this flag, which leaves Player back wounds flipped and Enemy back wounds
         // unflipped.
         if (playerController.PlayerType == PlayerType.Enemy)
         {
             isFilpX = true;
         }
         bool hasEffectDelay = false;
-        if (playerController.SkType == 0)
+        if (playerController.SkType == SkeletonType.Man)
         {
             switch (tw)
             {
@@ -195,8 +195,8 @@ public class ThighComponent : BodyComponent
             }
         }
 
-        // Self mirrors x and negates z, e.g. 343.86 becomes -343.86, the same as 16.14 degrees.
-        if (playerController.PlayerType == PlayerType.Self)
+        // Player mirrors x and negates z, e.g. 343.86 becomes -343.86, the same as 16.14 degrees.
+        if (playerController.PlayerType == PlayerType.Player)
         {
             position = new Vector3(-position.x, position.y, position.z);
             rotation = new Vector3(rotation.x, rotation.y, -rotation.z);
@@ -220,7 +220,7 @@ public class ThighComponent : BodyComponent
             // The thigh and the trunk use the directional blood effect, while the shank and the
             // shoe use the body effect.
             ParticleManager.Instance.PlayEffect(ParticleType.HeadShootBloodDirectional, worldPos, Quaternion.Euler(new Vector3(angle - 180, 90, 0)));
-            if (playerController.PlayerType == PlayerType.Self && GameData.Instance.gameMode == GameMode.KnifeGame)
+            if (playerController.PlayerType == PlayerType.Player && GameData.Instance.gameMode == GameMode.KnifeGame)
             {
                 playerController.AddKnife(go.transform, sr.sortingOrder, hasEffectDelay);
             }

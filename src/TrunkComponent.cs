@@ -110,8 +110,8 @@ public class TrunkComponent : BodyComponent
 
         TrunkWoundType twt = TrunkWoundType.Front1;
 
-        // Self uses the mirror sector, 7 minus the Enemy index, e.g. Enemy Blood2 pairs with Self
-        // Blood5, because Self is drawn reflected.
+        // Player uses the mirror sector, 7 minus the Enemy index, e.g. Enemy Blood2 pairs with Player
+        // Blood5, because Player is drawn reflected.
         if (angle >= angle1 && angle < angle2)
         {
             if (playerController.PlayerType == PlayerType.Enemy)
@@ -174,7 +174,7 @@ public class TrunkComponent : BodyComponent
         // The torso marks sit one sorting order above the trunk sprite.
         int sortingOrderAdd = 1;
         bool hasEffectDelay = false;
-        if (playerController.SkType == 0)
+        if (playerController.SkType == SkeletonType.Man)
         {
             switch (twt)
             {
@@ -254,7 +254,7 @@ public class TrunkComponent : BodyComponent
             }
         }
 
-        // Self mirrors x and writes 360 minus z, e.g. 26.28 becomes 333.72, which is the same tilt
+        // Player mirrors x and writes 360 minus z, e.g. 26.28 becomes 333.72, which is the same tilt
         // as the limbs' negation.
         if (playerController.PlayerType == PlayerType.Enemy)
         {
@@ -281,7 +281,7 @@ public class TrunkComponent : BodyComponent
             //blood
             Vector3 worldPos = transform.TransformPoint(position);
             ParticleManager.Instance.PlayEffect(ParticleType.HeadShootBloodDirectional, worldPos, Quaternion.Euler(new Vector3(angle - 180, 90, 0)));
-            if (playerController.PlayerType == PlayerType.Self && GameData.Instance.gameMode == GameMode.KnifeGame)
+            if (playerController.PlayerType == PlayerType.Player && GameData.Instance.gameMode == GameMode.KnifeGame)
             {
                 // The knife is parented to the new mark object and inherits its sorting order.
                 playerController.AddKnife(go.transform, sr.sortingOrder, hasEffectDelay);
