@@ -159,12 +159,12 @@ public class ArmController : MonoBehaviour
     }
 
     /// <summary>
-    /// Init the specified pc, gunID and hgun.
+    /// Init the specified pc, gunID and hasGun.
     /// </summary>
     /// <param name="pc">Pc.</param>
     /// <param name="gunId">Gun identifier.</param>
-    /// <param name="hgun">If it is set to <c>true</c> hgun.</param>
-    public void Init(PlayerController pc, string gunId, bool hgun)
+    /// <param name="hasGun">If it is set to <c>true</c> the arm holds a gun.</param>
+    public void Init(PlayerController pc, string gunId, bool hasGun)
     {
         if (armType == ArmType.Front)
         {
@@ -181,7 +181,7 @@ public class ArmController : MonoBehaviour
         }
         playerController = pc;
         playerType = pc.PlayerType;
-        haveGun = hgun;
+        haveGun = hasGun;
 
         // Ids "998" and "999" are treated as shotguns, which fire a five-pellet spread instead of
         // one bullet.
@@ -245,21 +245,21 @@ public class ArmController : MonoBehaviour
     }
 
     /// <summary>
-    /// Fire the specified fireInterval and callback.
+    /// Plays the recoil and calls back after fireInterval.
     /// </summary>
     /// <param name="fireInterval">Fire interval.</param>
     /// <param name="callback">Callback.</param>
-    void Fire(float fireInterval, Action callback)
+    void PlayRecoil(float fireInterval, Action callback)
     {
         // Recoil runs 0.05s out and 0.05s back, but the callback waits the full fireInterval, so
         // the fire rate comes from the gun data, not from the animation length.
-        Sequence iSequence = DOTween.Sequence();
+        Sequence sequence = DOTween.Sequence();
 
         // The player's and the enemy's recoil turn in opposite directions because the two sides
         // face each other.
         if (playerType == PlayerType.Player)
         {
-            iSequence.
+            sequence.
                     Append(bigArmTransform.DOLocalRotate(new Vector3(0f, 0f, bigArmRotateZ - FireShift), 0.05f)).
                     Append(bigArmTransform.DOLocalRotate(new Vector3(0f, 0f, bigArmRotateZ), 0.05f)).
                     Insert(0f, foreArmTransform.DOLocalRotate(new Vector3(0f, 0f, foreArmRotateZ + FireShift), 0.05f)).
@@ -272,7 +272,7 @@ public class ArmController : MonoBehaviour
         }
         else
         {
-            iSequence.
+            sequence.
                     Append(bigArmTransform.DOLocalRotate(new Vector3(0f, 0f, bigArmRotateZ + FireShift), 0.05f)).
                     Append(bigArmTransform.DOLocalRotate(new Vector3(0f, 0f, bigArmRotateZ), 0.05f)).
                     Insert(0f, foreArmTransform.DOLocalRotate(new Vector3(0f, 0f, foreArmRotateZ - FireShift), 0.05f)).
@@ -300,10 +300,10 @@ public class ArmController : MonoBehaviour
         if (isShotGun)
         {
             // The shotgun's rotation only feeds the muzzle flash angle below; each pellet is aimed
-            // from v1.
+            // from barrelDirection.
             quaternion = Quaternion.FromToRotation(Vector3.right, worldPosition - transform.position);
 
-            Vector3 v1 = (bulletBornTransform.position - transform.position).normalized;
+            Vector3 barrelDirection = (bulletBornTransform.position - transform.position).normalized;
 
             // i from -2 to 2 gives five pellets spread 2 degrees apart, from -4 to +4 degrees
             // around the barrel direction.
@@ -313,16 +313,16 @@ public class ArmController : MonoBehaviour
 
                 Bullet b = g.GetComponent<Bullet>();
 
-                var tempRotation = Quaternion.Euler(new Vector3(0f, 0f, i * 2)) * v1;
+                var pelletDirection = Quaternion.Euler(new Vector3(0f, 0f, i * 2)) * barrelDirection;
 
                 // Each pellet starts up to 0.5 units before or after the muzzle along its own
                 // direction so the blast does not leave as one flat line.
-                b.transform.position = bulletBornTransform.position + tempRotation * UnityEngine.Random.Range(-0.5f, 0.5f);
+                b.transform.position = bulletBornTransform.position + pelletDirection * UnityEngine.Random.Range(-0.5f, 0.5f);
                 b.transform.localScale = Vector3.one;
 
-                b.transform.rotation = Quaternion.FromToRotation(Vector3.right, tempRotation);
+                b.transform.rotation = Quaternion.FromToRotation(Vector3.right, pelletDirection);
 
-                b.velocityBase = tempRotation;
+                b.velocityBase = pelletDirection;
 
 				b.AttackValue = attackValue;
 
@@ -354,7 +354,7 @@ public class ArmController : MonoBehaviour
 
         // allowFire is only set back to true when the recoil sequence reaches fireInterval; until
         // then DrawGun ignores fire requests.
-        Fire(fireInterval, () =>
+        PlayRecoil(fireInterval, () =>
         {
             allowFire = true;
         });
@@ -511,36 +511,36 @@ public class ArmController : MonoBehaviour
             return;
         }
 
-        float z = 0;
+        float targetZ = 0;
 
-        float z1 = transform.localRotation.eulerAngles.z;
+        float currentZ = transform.localRotation.eulerAngles.z;
 
         if (playerType == PlayerType.Player)
         {
             // The 50-degree flinch goes away from the side the arm points to; the player splits at
             // 90 degrees, the enemy at 270, because the two face opposite ways.
-            if (z1 < 90)
+            if (currentZ < 90)
             {
-                z = z1 - 50;
+                targetZ = currentZ - 50;
             }
             else
             {
-                z = z1 + 50;
+                targetZ = currentZ + 50;
             }
         }
         else if (playerType == PlayerType.Enemy)
         {
-            if (z1 < 270)
+            if (currentZ < 270)
             {
-                z = z1 - 50;
+                targetZ = currentZ - 50;
             }
             else
             {
-                z = z1 + 50;
+                targetZ = currentZ + 50;
             }
         }
 
-        transform.DOLocalRotate(new Vector3(0f, 0f, z), 0.1f).SetEase(Ease.InOutBack);
+        transform.DOLocalRotate(new Vector3(0f, 0f, targetZ), 0.1f).SetEase(Ease.InOutBack);
     }
 
     Quaternion armStartRotation;

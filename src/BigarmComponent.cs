@@ -150,7 +150,7 @@ public class BigarmComponent : BodyComponent
             tempFlipX = true;
         }
 
-        bool willDirectional = false;
+        bool isBack = false;
 
         switch (tw)
         {
@@ -175,7 +175,7 @@ public class BigarmComponent : BodyComponent
                     woundRotation = wound3_rotation;
                     tempFlipX = !tempFlipX;
 
-                    willDirectional = true;
+                    isBack = true;
                 }
                 break;
             case BigArmWound.Back2:
@@ -185,7 +185,7 @@ public class BigarmComponent : BodyComponent
                     woundRotation = wound4_rotation;
                     tempFlipX = !tempFlipX;
 
-                    willDirectional = true;
+                    isBack = true;
                 }
                 break;
         }
@@ -226,7 +226,7 @@ public class BigarmComponent : BodyComponent
                 //添加刀孔
                 if (GameData.Instance.gameMode == GameMode.KnifeGame)
                 {
-                    playerController.AddKnife(bloodsprite.transform, spriteRenderer.sortingOrder, willDirectional);
+                    playerController.AddKnife(bloodsprite.transform, spriteRenderer.sortingOrder, isBack);
                 }
             }
         }

@@ -566,27 +566,27 @@ public class BodyComponent : MonoBehaviour
 			break;
 		case  BodyType.front_forearm:
 		{
-			FixedJoint2D joint2 = gameObject.AddComponent<FixedJoint2D> ();
-			joint2.connectedBody = playerController.frontHandComponent.Rgdbody2D;
+			FixedJoint2D handJoint = gameObject.AddComponent<FixedJoint2D> ();
+			handJoint.connectedBody = playerController.frontHandComponent.Rgdbody2D;
 			switch (playerController.SkType) {
 			case SkeletonType.Woman:
 				if (playerController.PlayerType == PlayerType.Enemy) {
-					joint2.anchor = new Vector2 (-0.03f, -0.27f);
+					handJoint.anchor = new Vector2 (-0.03f, -0.27f);
 				} else if (playerController.PlayerType == PlayerType.Player) {
-					joint2.anchor = new Vector2 (-0.03f, -0.27f);
+					handJoint.anchor = new Vector2 (-0.03f, -0.27f);
 				}
 				break;
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
-					joint2.anchor = new Vector2 (-0.033f, -0.39f);
+					handJoint.anchor = new Vector2 (-0.033f, -0.39f);
 				} else if (playerController.PlayerType == PlayerType.Player) {
-					joint2.anchor = new Vector2 (-0.033f, -0.39f);
+					handJoint.anchor = new Vector2 (-0.033f, -0.39f);
 				}
 				break;
 			}
-			joint2.enabled = false;
-			joint2.autoConfigureConnectedAnchor = true;
-			playerController.frontArmController.handJoint = joint2;
+			handJoint.enabled = false;
+			handJoint.autoConfigureConnectedAnchor = true;
+			playerController.frontArmController.handJoint = handJoint;
 		}
 			break;
 		case BodyType.back_bigarm:
@@ -623,27 +623,27 @@ public class BodyComponent : MonoBehaviour
 			break;
 		case BodyType.back_forearm:
 		{
-			FixedJoint2D joint2 = gameObject.AddComponent<FixedJoint2D> ();
-			joint2.connectedBody = playerController.backHandComponent.Rgdbody2D;
+			FixedJoint2D handJoint = gameObject.AddComponent<FixedJoint2D> ();
+			handJoint.connectedBody = playerController.backHandComponent.Rgdbody2D;
 			switch (playerController.SkType) {
 			case SkeletonType.Woman:
 				if (playerController.PlayerType == PlayerType.Enemy) {
-					joint2.anchor = new Vector2 (-0.03f, -0.27f);
+					handJoint.anchor = new Vector2 (-0.03f, -0.27f);
 				} else if (playerController.PlayerType == PlayerType.Player) {
-					joint2.anchor = new Vector2 (-0.03f, -0.27f);
+					handJoint.anchor = new Vector2 (-0.03f, -0.27f);
 				}
 				break;
 			case SkeletonType.Man:
 				if (playerController.PlayerType == PlayerType.Enemy) {
-					joint2.anchor = new Vector2 (-0.033f, -0.39f);
+					handJoint.anchor = new Vector2 (-0.033f, -0.39f);
 				} else if (playerController.PlayerType == PlayerType.Player) {
-					joint2.anchor = new Vector2 (-0.033f, -0.39f);
+					handJoint.anchor = new Vector2 (-0.033f, -0.39f);
 				}
 				break;
 			}
-			joint2.enabled = false;
-			joint2.autoConfigureConnectedAnchor = true;
-			playerController.backArmController.handJoint = joint2;
+			handJoint.enabled = false;
+			handJoint.autoConfigureConnectedAnchor = true;
+			playerController.backArmController.handJoint = handJoint;
 		}
 			break;
 		case BodyType.front_hand:
@@ -651,26 +651,26 @@ public class BodyComponent : MonoBehaviour
 			// A hand with no gun component gets no grip joint, and the arm controller's gunJoint
 			// is left unset.
 			if (playerController.frontGunComponent != null) {
-				FixedJoint2D joint2 = gameObject.AddComponent<FixedJoint2D> ();
+				FixedJoint2D gunJoint = gameObject.AddComponent<FixedJoint2D> ();
 				
-				joint2.connectedBody = playerController.frontGunComponent.Rgdbody2D;
+				gunJoint.connectedBody = playerController.frontGunComponent.Rgdbody2D;
 
-				joint2.enabled = false;
-				joint2.autoConfigureConnectedAnchor = true;
-				playerController.frontArmController.gunJoint = joint2;
+				gunJoint.enabled = false;
+				gunJoint.autoConfigureConnectedAnchor = true;
+				playerController.frontArmController.gunJoint = gunJoint;
 			}
 		}
 			break;
 		case BodyType.back_hand:
 		{
 			if (playerController.backGunComponent != null) {
-				FixedJoint2D joint2 = gameObject.AddComponent<FixedJoint2D> ();
+				FixedJoint2D gunJoint = gameObject.AddComponent<FixedJoint2D> ();
 				
-				joint2.connectedBody = playerController.backGunComponent.Rgdbody2D;
+				gunJoint.connectedBody = playerController.backGunComponent.Rgdbody2D;
 
-				joint2.enabled = false;
-				joint2.autoConfigureConnectedAnchor = true;
-				playerController.backArmController.gunJoint = joint2;
+				gunJoint.enabled = false;
+				gunJoint.autoConfigureConnectedAnchor = true;
+				playerController.backArmController.gunJoint = gunJoint;
 			}
 		}
 			break;

@@ -10,7 +10,7 @@ public class FightSceneManager : MonoBehaviour {
 	const int BirdMaxCount = 6;
 	const int BirdShootTime = 8;
 	bool fightStart;
-	int knifeRemind;
+	int knifeRemain;
 	Coroutine mainLoopCoroutine;
 	List<Bottle> bottleList;
 	int bottleCount;
@@ -27,10 +27,10 @@ public class FightSceneManager : MonoBehaviour {
 		Instance = null;
 	}
 
-	void LoadEventSuccess (LoadEvenetType obj) {
-		if (obj == LoadEvenetType.DATA_COMPLETE) {
+	void LoadEventSuccess (LoadEventType obj) {
+		if (obj == LoadEventType.DATA_COMPLETE) {
 			Init ();
-		} else if (obj == LoadEvenetType.NETWORK_TIMEOUT) {
+		} else if (obj == LoadEventType.NETWORK_TIMEOUT) {
 		}
 	}
 
@@ -74,7 +74,7 @@ public class FightSceneManager : MonoBehaviour {
 		ContextManager.Instance.Push (new FightContext ());
 		switch (GameData.Instance.gameMode) {
 			case GameMode.QuickGame: {
-					mainLoopCoroutine = StartCoroutine (CreateQuikGame ());
+					mainLoopCoroutine = StartCoroutine (CreateQuickGame ());
 				}
 				break;
 			case GameMode.EndlessGame: {
@@ -100,7 +100,7 @@ public class FightSceneManager : MonoBehaviour {
 		XJEventManager.Instance.PostNotification (XJEventType.FightGameCreate, this);
 	}
 
-	IEnumerator CreateQuikGame () {
+	IEnumerator CreateQuickGame () {
 		string playerId = GameData.Instance.profileData.CurrentCharacterId;
 		string playerGunId = GameData.Instance.profileData.CurrentGunId;
 		string playerHelmetId = GameData.Instance.profileData.CurrentHelmetId;
@@ -173,17 +173,17 @@ public class FightSceneManager : MonoBehaviour {
 		if (round >= GameData.Instance.stageDataList.Count) {
 			round = GameData.Instance.stageDataList.Count - 1;
 		}
-		StageData sd = GameData.Instance.stageDataList [round];
+		StageData stageData = GameData.Instance.stageDataList [round];
 		string playerId = GameData.Instance.profileData.CurrentCharacterId;
 		string playerGunId = GameData.Instance.profileData.CurrentGunId;
 		string playerHelmetId = GameData.Instance.profileData.CurrentHelmetId;
 		CharacterData playerCharacterData = GameData.Instance.characterDataDictionary [playerId];
 		int playerBloodCount = playerCharacterData.ExpToLevel () * playerCharacterData.levelUpBlood + playerCharacterData.blood + GameData.Instance.helmetDataDictionary [playerHelmetId].bloodAdd;
-		string enemyId = sd.characterId;
-		string enemyGunId = sd.gunId;
+		string enemyId = stageData.characterId;
+		string enemyGunId = stageData.gunId;
 		string enemyHelmetId = GameData.Instance.helmetDataList [Random.Range (0, GameData.Instance.helmetDataList.Count)].id;
 		int enemyAccuracyLevel = Random.Range (1, GameData.Instance.MaxAccuracyLevel + 1);
-		int enemyBloodCount = sd.blood;
+		int enemyBloodCount = stageData.blood;
 
 		var playerPrefab = Resources.Load ("prefab/player/player" + playerId) as GameObject;
 		var playerObject = GameObject.Instantiate (playerPrefab);
@@ -292,7 +292,7 @@ public class FightSceneManager : MonoBehaviour {
 	}
 
 	IEnumerator CreateShootKnifeGame () {
-		knifeRemind = 6;
+		knifeRemain = 6;
 		string playerId = GameData.Instance.profileData.CurrentCharacterId;
 		string playerGunId = GameData.Instance.profileData.CurrentGunId;
 		string playerHelmetId = GameData.Instance.profileData.CurrentHelmetId;
@@ -324,12 +324,12 @@ public class FightSceneManager : MonoBehaviour {
 		Knife knife = null;
 		eController.ThrowKnifeStartEvent = () => {
 			var enemyRootTransform = eController.frontArmController.GunRootTransform;
-			var gun = ResourceManager.Instance.GetObjectFromPool ("prefab/bonus/knife", true, 3, typeof(Knife));
-			gun.transform.SetParent (enemyRootTransform, false);
-			gun.transform.localPosition = new Vector3 (33.9f, -17.2f, 0);
-			gun.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 60));
-			gun.transform.localScale = Vector3.one * 100f;
-			knife = gun.GetComponent < Knife > ();
+			var knifeObject = ResourceManager.Instance.GetObjectFromPool ("prefab/bonus/knife", true, 3, typeof(Knife));
+			knifeObject.transform.SetParent (enemyRootTransform, false);
+			knifeObject.transform.localPosition = new Vector3 (33.9f, -17.2f, 0);
+			knifeObject.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 60));
+			knifeObject.transform.localScale = Vector3.one * 100f;
+			knife = knifeObject.GetComponent < Knife > ();
 			knife.AttackValue = 600;
 			knife.Reset ();
 			knife.bulletHitEvent = () => {
@@ -363,8 +363,8 @@ public class FightSceneManager : MonoBehaviour {
 		}
 		eController.Active = true;
 		pController.Active = true;
-		while (knifeRemind > 0) {
-			knifeRemind--;
+		while (knifeRemain > 0) {
+			knifeRemain--;
 			eController.ThrowKnife ();
 			yield return new WaitForSeconds (2f);
 		}
@@ -540,9 +540,9 @@ public class FightSceneManager : MonoBehaviour {
 		bottleObject.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 53.71f));
 		bottleList.Add (bottleObject.GetComponent<Bottle> ());
 
-		var foot1Transform = pc.transform.Find ("skeleton/hip/leg_front/shank/shose/shose/shose");
+		var shoeTransform = pc.transform.Find ("skeleton/hip/leg_front/shank/shose/shose/shose");
 		emptyObject = new GameObject ();
-		emptyObject.transform.SetParent (foot1Transform);
+		emptyObject.transform.SetParent (shoeTransform);
 		emptyObject.transform.localPosition = new Vector3 (0.38f, -0.14f, 0);
 		bottleObject = GameObject.Instantiate (bottlePrefab);
 		bottleObject.transform.SetParent (emptyObject.transform);
@@ -550,9 +550,9 @@ public class FightSceneManager : MonoBehaviour {
 		bottleObject.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 20));
 		bottleList.Add (bottleObject.GetComponent<Bottle> ());
 
-		var foot2Transform = pc.transform.Find ("skeleton/hip/leg_front/thigh/thigh");
+		var thighTransform = pc.transform.Find ("skeleton/hip/leg_front/thigh/thigh");
 		emptyObject = new GameObject ();
-		emptyObject.transform.SetParent (foot2Transform);
+		emptyObject.transform.SetParent (thighTransform);
 		emptyObject.transform.localPosition = new Vector3 (0.07f, -0.6f, 0);
 		emptyObject.transform.localRotation = Quaternion.identity;
 		bottleObject = GameObject.Instantiate (bottlePrefab);

@@ -197,7 +197,7 @@ public class FightView : BaseView
         // fight events. The Instance is cleared on disable as well.
         Singleton<XJEventManager>.Instance.AddListener(XJEventType.FightGameCreate, DrawUI);
         Singleton<XJEventManager>.Instance.AddListener(XJEventType.FightSuccess, OnGameEndVictory);
-        Singleton<XJEventManager>.Instance.AddListener(XJEventType.FightFail, OnGameEndFaild);
+        Singleton<XJEventManager>.Instance.AddListener(XJEventType.FightFail, OnGameEndFail);
 
         SMTransition.Instance.LoadSceneEndEvent += LoadSceneEnd;
 
@@ -209,7 +209,7 @@ public class FightView : BaseView
         Instance = null;
         Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.FightGameCreate, DrawUI);
         Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.FightSuccess, OnGameEndVictory);
-        Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.FightFail, OnGameEndFaild);
+        Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.FightFail, OnGameEndFail);
 
         SMTransition.Instance.LoadSceneEndEvent -= LoadSceneEnd;
 
@@ -341,7 +341,7 @@ public class FightView : BaseView
 
         // These totals are captured by the callbacks below, so they persist across hits for this
         // fight only. Each DrawUI call starts them again at 0.
-        float playerBloodCount = 0, enemyBloodCount = 0, tempPlayerBloodCount = 0, tempenemyBloodCount = 0;
+        float playerBloodCount = 0, enemyBloodCount = 0, tempPlayerBloodCount = 0, tempEnemyBloodCount = 0;
         switch (gameMode)
         {
             case GameMode.QuickGame:
@@ -417,16 +417,16 @@ public class FightView : BaseView
                     if (enemyBloodCount == 0)
                     {
                         enemyBloodCount = enemyController.MaxBloodCount - enemyController.BloodCount;
-                        tempenemyBloodCount = enemyController.BloodCount;
+                        tempEnemyBloodCount = enemyController.BloodCount;
                         enemyDamageText.text = "-" + (int)enemyBloodCount;
                     }
                     else
                     {
-                        if (tempenemyBloodCount > 0)
+                        if (tempEnemyBloodCount > 0)
                         {
-                            tempenemyBloodCount = tempenemyBloodCount - enemyController.BloodCount;
-                            enemyDamageText.text = "-" + (int)tempenemyBloodCount;
-                            tempenemyBloodCount = enemyController.BloodCount;
+                            tempEnemyBloodCount = tempEnemyBloodCount - enemyController.BloodCount;
+                            enemyDamageText.text = "-" + (int)tempEnemyBloodCount;
+                            tempEnemyBloodCount = enemyController.BloodCount;
                         }
                     }
 
@@ -506,16 +506,16 @@ public class FightView : BaseView
                     if (enemyBloodCount == 0)
                     {
                         enemyBloodCount = enemyController.MaxBloodCount - enemyController.BloodCount;
-                        tempenemyBloodCount = enemyController.BloodCount;
+                        tempEnemyBloodCount = enemyController.BloodCount;
                         enemyDamageText.text = "-" + (int)enemyBloodCount;
                     }
                     else
                     {
-                        if (tempenemyBloodCount > 0)
+                        if (tempEnemyBloodCount > 0)
                         {
-                            tempenemyBloodCount = tempenemyBloodCount - enemyController.BloodCount;
-                            enemyDamageText.text = "-" + (int)tempenemyBloodCount;
-                            tempenemyBloodCount = enemyController.BloodCount;
+                            tempEnemyBloodCount = tempEnemyBloodCount - enemyController.BloodCount;
+                            enemyDamageText.text = "-" + (int)tempEnemyBloodCount;
+                            tempEnemyBloodCount = enemyController.BloodCount;
                         }
                     }
 
@@ -593,7 +593,7 @@ public class FightView : BaseView
     /// <summary>
     /// Quick mode, the target modes and endless each open their own lose screen.
     /// </summary>
-    void OnGameEndFaild(object sender, EventArgs args)
+    void OnGameEndFail(object sender, EventArgs args)
     {
         var gameMode = GameData.Instance.gameMode;
         switch (gameMode)

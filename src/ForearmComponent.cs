@@ -96,11 +96,11 @@ public class ForearmComponent : BodyComponent  //手臂组件   控制手臂伤�
         // The wound is recorded after drawing so the list can rebuild the visuals on the next
         // Start.
         AddWound(fw, true, angle);  //然后调用AddWound方法    
-        Wound newwound = new Wound();
-        newwound.bodyType = bodyType;
-        newwound.weapentype = WeapenType.Bullet;
-        newwound.woundLevel = (int)fw;
-        woundList.Add(newwound);
+        Wound newWound = new Wound();
+        newWound.bodyType = bodyType;
+        newWound.weapentype = WeapenType.Bullet;
+        newWound.woundLevel = (int)fw;
+        woundList.Add(newWound);
     }
 
     private void AddWound(ForearmWound tw, bool hasEffect, float angle = 0)  // AddWound  匹配AddWound方法   调用特效   改变图层

@@ -57,30 +57,30 @@ public class HeadComponent : BodyComponent   //头部
     {
         // Two overlay renderers are reused for all states: sprBlood1 for the lower blood and
         // sprBlood2 for the upper.
-        GameObject blood1 = new GameObject();   //创建物体
-        sprBlood1 = blood1.AddComponent<SpriteRenderer>();      //创建渲染器组件
-        blood1.transform.SetParent(transform);  //将血1设置为头物体
-        blood1.transform.localPosition = Vector3.zero;   //坐标
-        blood1.transform.localScale = Vector3.one;       //放大至100%
-        blood1.transform.localRotation = Quaternion.identity;       //归零
+        GameObject bloodObject1 = new GameObject();   //创建物体
+        sprBlood1 = bloodObject1.AddComponent<SpriteRenderer>();      //创建渲染器组件
+        bloodObject1.transform.SetParent(transform);  //将血1设置为头物体
+        bloodObject1.transform.localPosition = Vector3.zero;   //坐标
+        bloodObject1.transform.localScale = Vector3.one;       //放大至100%
+        bloodObject1.transform.localRotation = Quaternion.identity;       //归零
         if (playerController.PlayerType == PlayerType.Enemy)
         {
             sprBlood1.flipX = true;
         }
 
-        GameObject blood2 = new GameObject();
-        sprBlood2 = blood2.AddComponent<SpriteRenderer>();
-        blood2.transform.SetParent(transform);
-        blood2.transform.localPosition = Vector3.zero;
-        blood2.transform.localScale = Vector3.one;
-        blood2.transform.localRotation = Quaternion.identity;
+        GameObject bloodObject2 = new GameObject();
+        sprBlood2 = bloodObject2.AddComponent<SpriteRenderer>();
+        bloodObject2.transform.SetParent(transform);
+        bloodObject2.transform.localPosition = Vector3.zero;
+        bloodObject2.transform.localScale = Vector3.one;
+        bloodObject2.transform.localRotation = Quaternion.identity;
         if (playerController.PlayerType == PlayerType.Enemy)
         {
             sprBlood2.flipX = true;
         }
 
-        blood1.SetActive(false);    //游戏物体状态设为假   血状态
-        blood2.SetActive(false);    //游戏物体状态设为假    血状态
+        bloodObject1.SetActive(false);    //游戏物体状态设为假   血状态
+        bloodObject2.SetActive(false);    //游戏物体状态设为假    血状态
 
         // Sprites are assigned after the overlays exist and before the stored wounds are replayed,
         // which State methods read.
@@ -302,9 +302,9 @@ public class HeadComponent : BodyComponent   //头部
         AddWound((HeadWoundType)wound.woundLevel, true, angle);
     }
 
-    private void AddWound(HeadWoundType hwt, bool hasEffect = true,float angle = 0)
+    private void AddWound(HeadWoundType woundType, bool hasEffect = true,float angle = 0)
     {
-        switch (hwt)
+        switch (woundType)
         {
            
             case HeadWoundType.Type1:
@@ -336,7 +336,7 @@ public class HeadComponent : BodyComponent   //头部
 
             // The yell is only for the three lighter levels, which the code reaches without a
             // death check.
-            if (hwt <= HeadWoundType.Type3)
+            if (woundType <= HeadWoundType.Type3)
             {
                 playerController.ShotYell();
             }

@@ -67,7 +67,7 @@ public class HipComponent : BodyComponent
         }
     }
 
-    public void DeFreenzeHip()  //DeFreenzeHip解冻胯部   恢复关节角度限制
+    public void UnfreezeHip()  //UnfreezeHip解冻胯部   恢复关节角度限制
     {
         JointAngleLimits2D j = new JointAngleLimits2D();
         // Removes all constraints and resets to symmetric ranges: body -30..30 and head -40..40

@@ -25,8 +25,8 @@ public class PlayerController : MonoBehaviour
     {
         // Range(0, 100) yields 0..99, so HeadShootChance is a percentage: 33 means 33 of 100 draws
         // aim at the head, and 0 means the head is never aimed at.
-        int bodyType =  UnityEngine.Random.Range(0, 100);
-        if (bodyType < HeadShootChance)
+        int roll =  UnityEngine.Random.Range(0, 100);
+        if (roll < HeadShootChance)
         {
             Vector3 headPos = opponentController.headComponent.transform.position;
             // Aim height is drawn from head y - 0.3 to head y + 0.3 + HeadShootShift. The larger
@@ -297,8 +297,8 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     void HatHited(Transform hat, Projectile projectile, Vector2 bulletVelocity)
     {
-        BodyComponent bodyComponent = hat.GetComponent<BodyComponent>();
-        Rigidbody2D rgd = bodyComponent.Rgdbody2D;
+        BodyComponent hatPart = hat.GetComponent<BodyComponent>();
+        Rigidbody2D rgd = hatPart.Rgdbody2D;
         if (rgd.isKinematic)
         {
             rgd.isKinematic = false;
@@ -419,26 +419,26 @@ public class PlayerController : MonoBehaviour
             case CharactorStatus.Begining:
                 // The hit point is taken in trunk-local space, so the up/down split follows the
                 // trunk's own rotation.
-                Vector3 temp = trunk.InverseTransformPoint(projectile.GetBulletHitPosition());
-                float z = Quaternion.FromToRotation(Vector3.up, temp).eulerAngles.z;
+                Vector3 localHitPoint = trunk.InverseTransformPoint(projectile.GetBulletHitPosition());
+                float z = Quaternion.FromToRotation(Vector3.up, localHitPoint).eulerAngles.z;
                 // The z angle lies in 0..360 and measures from local up. A hit within 90 degrees
                 // of straight up takes the up branch. A z of exactly 0 falls to the down branch.
                 if (z > 0 && z < 90 || z > 270)
                 {
                     animator.Play("trunkupshot");
                     status = CharactorStatus.TrunkUpShoot;
-                    float temp1 = (playerType == PlayerType.Player) ? -2.6f : 2.6f;
+                    float pushX = (playerType == PlayerType.Player) ? -2.6f : 2.6f;
                     // DOBlendableMoveBy lets this 2.6 unit push-back combine with any other
                     // blendable moves running on the same transform instead of overriding them.
-                    transform.DOBlendableMoveBy(new Vector3(temp1, 0, 0f), 0.6f);
+                    transform.DOBlendableMoveBy(new Vector3(pushX, 0, 0f), 0.6f);
                     backArmTransform.DOLocalRotate(new Vector3(0f, 0f, 300f), 0.2f);
                 }
                 else
                 {
                     animator.Play("trunkdownshot");
                     status = CharactorStatus.TrunkDownShoot;
-                    float temp1 = (playerType == PlayerType.Player) ? -2.6f : 2.6f;
-                    transform.DOBlendableMoveBy(new Vector3(temp1, 0, 0f), 0.6f);
+                    float pushX = (playerType == PlayerType.Player) ? -2.6f : 2.6f;
+                    transform.DOBlendableMoveBy(new Vector3(pushX, 0, 0f), 0.6f);
                     backArmTransform.DOLocalRotate(new Vector3(0f, 0f, 300f), 0.2f);
 
                 }
@@ -491,15 +491,15 @@ public class PlayerController : MonoBehaviour
                 status = CharactorStatus.ThighShoot;
                 // A thigh hit gives only a short 0.5 unit slide. A second thigh hit goes to
                 // kneelshot and then to FreeStyle.
-                float temp1 = (playerType == PlayerType.Player) ? -0.5f : 0.5f;
-                transform.DOBlendableMoveBy(new Vector3(temp1, 0, 0f), 0.2f);
+                float slideX = (playerType == PlayerType.Player) ? -0.5f : 0.5f;
+                transform.DOBlendableMoveBy(new Vector3(slideX, 0, 0f), 0.2f);
                 break;
             case CharactorStatus.TrunkUpShoot:
             case CharactorStatus.TrunkDownShoot:
                 animator.Play("thighshot");
                 status = CharactorStatus.ThighShoot;
-                float temp2 = (playerType == PlayerType.Player) ? -0.5f : 0.5f;
-                transform.DOBlendableMoveBy(new Vector3(temp2, 0, 0f), 0.2f);
+                float slideXAfterTrunkShot = (playerType == PlayerType.Player) ? -0.5f : 0.5f;
+                transform.DOBlendableMoveBy(new Vector3(slideXAfterTrunkShot, 0, 0f), 0.2f);
                 break;
             case CharactorStatus.ThighShoot:
                 animator.Play("kneelshot");
@@ -585,7 +585,7 @@ public class PlayerController : MonoBehaviour
         SetKinematic(false);
         DisableAnimator();
         isDead = true;
-        (hipComponent as HipComponent).DeFreenzeHip();
+        (hipComponent as HipComponent).UnfreezeHip();
 
         if (playerType == PlayerType.Player)
         {
@@ -1075,7 +1075,7 @@ public class PlayerController : MonoBehaviour
 
         if (BackGroundManager.Instance != null)
         {
-            BackGroundManager.Instance.NomalSpeed();
+            BackGroundManager.Instance.NormalSpeed();
         }
 
         //根据bgindex设置海星站姿
@@ -1126,7 +1126,7 @@ public class PlayerController : MonoBehaviour
             case 0:
                 transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
                 animator.Play("walk");
-                BackGroundManager.Instance.NomalSpeed();
+                BackGroundManager.Instance.NormalSpeed();
                 StartCoroutine("ChangeAnimation");          
                 break;
             case 1:
@@ -1142,7 +1142,7 @@ public class PlayerController : MonoBehaviour
                 // background keeps moving.
                 transform.localScale = new Vector3(-0.01f, 0.01f, 0.01f);
                 animator.Play("moonwalk");
-                BackGroundManager.Instance.NomalSpeed();
+                BackGroundManager.Instance.NormalSpeed();
                 StartCoroutine("ChangeAnimation");              
                 break;
         }

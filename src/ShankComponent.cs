@@ -144,14 +144,14 @@ public class ShankComponent : BodyComponent
         Vector3 position = Vector3.zero;
         Sprite sprite = null;
         Vector3 rotation = Vector3.zero;
-        bool isFilpX = false;
+        bool isFlipX = false;
         // Enemy sprites start flipped, and back wounds flip again below, so Player back wounds end
         // up flipped and Enemy back wounds do not.
         if (playerController.PlayerType == PlayerType.Enemy)
         {
-            isFilpX = true;
+            isFlipX = true;
         }
-        bool hasEffectDelay = false;
+        bool isBack = false;
         if (playerController.SkType == SkeletonType.Man)
         {
             switch (tw)
@@ -170,17 +170,16 @@ public class ShankComponent : BodyComponent
                     position = position_man_3;
                     sprite = bloodLimb1;
                     rotation = rotation_man_3;
-                    isFilpX = !isFilpX;
-                    // Back wounds ask AddKnife for a delay, which is passed along with the knife
-                    // on the far side of the body.
-                    hasEffectDelay = true;
+                    isFlipX = !isFlipX;
+                    // Back wounds ask AddKnife for a knife mirrored to the far side of the body.
+                    isBack = true;
                     break;
                 case ShankWound.Back2:
                     position = position_man_4;
                     sprite = bloodLimb2;
                     rotation = rotation_man_4;
-                    isFilpX = !isFilpX;
-                    hasEffectDelay = true;
+                    isFlipX = !isFlipX;
+                    isBack = true;
                     break;
             }
         }
@@ -202,15 +201,15 @@ public class ShankComponent : BodyComponent
                     position = position_woman_3;
                     sprite = bloodLimb1;
                     rotation = rotation_woman_3;
-                    isFilpX = !isFilpX;
-                    hasEffectDelay = true;
+                    isFlipX = !isFlipX;
+                    isBack = true;
                     break;
                 case ShankWound.Back2:
                     position = position_woman_4;
                     sprite = bloodLimb2;
                     rotation = rotation_woman_4;
-                    isFilpX = !isFilpX;
-                    hasEffectDelay = true;
+                    isFlipX = !isFlipX;
+                    isBack = true;
                     break;
             }
         }
@@ -231,7 +230,7 @@ public class ShankComponent : BodyComponent
         SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
         sr.sprite = sprite;
         sr.sortingOrder = woundSortingOrder;
-        sr.flipX = isFilpX;
+        sr.flipX = isFlipX;
 
         if (hasEffect)
         {
@@ -243,7 +242,7 @@ public class ShankComponent : BodyComponent
             // Knives stick only on the Player character, and only in knife mode.
             if (playerController.PlayerType == PlayerType.Player && GameData.Instance.gameMode == GameMode.KnifeGame)
             {
-                playerController.AddKnife(go.transform, sr.sortingOrder, hasEffectDelay);
+                playerController.AddKnife(go.transform, sr.sortingOrder, isBack);
             }
 
         }

@@ -57,7 +57,7 @@ public class ShoesComponent : BodyComponent
         Vector3 position = Vector3.zero;
         Sprite sprite = bloodShoes;
         Vector3 rotation = Vector3.zero;
-        bool isFilpX = false;
+        bool isFlipX = false;
 
         // A skeleton type that is neither Man nor Woman keeps the zero position and rotation, which
         // puts the mark at the part's origin.
@@ -74,7 +74,7 @@ public class ShoesComponent : BodyComponent
 
         if (playerController.PlayerType == PlayerType.Enemy)
         {
-            isFilpX = true;
+            isFlipX = true;
         }
 
         // Player is mirrored across local Y in the same way as the other limbs, so the offsets are
@@ -93,7 +93,7 @@ public class ShoesComponent : BodyComponent
         SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
         sr.sprite = sprite;
         sr.sortingOrder = spriteRenderer.sortingOrder + 1;
-        sr.flipX = isFilpX;
+        sr.flipX = isFlipX;
 
         if (hasEffect)
         {

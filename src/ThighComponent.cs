@@ -125,14 +125,14 @@ public class ThighComponent : BodyComponent
         Vector3 position = Vector3.zero;
         Sprite sprite = null;
         Vector3 rotation = Vector3.zero;
-        bool isFilpX = false;
+        bool isFlipX = false;
         // Back cases invert this flag, which leaves Player back wounds flipped and Enemy back wounds
         // unflipped.
         if (playerController.PlayerType == PlayerType.Enemy)
         {
-            isFilpX = true;
+            isFlipX = true;
         }
-        bool hasEffectDelay = false;
+        bool isBack = false;
         if (playerController.SkType == SkeletonType.Man)
         {
             switch (tw)
@@ -151,16 +151,16 @@ public class ThighComponent : BodyComponent
                     position = position_man_3;
                     sprite = bloodLimb1;
                     rotation = rotation_man_3;
-                    isFilpX = !isFilpX;
-                    // Back wounds delay the attached knife, as on the other parts.
-                    hasEffectDelay = true;
+                    isFlipX = !isFlipX;
+                    // Back wounds mirror the attached knife, as on the other parts.
+                    isBack = true;
                     break;
                 case ThighWound.Back2:
                     position = position_man_4;
                     sprite = bloodLimb2;
                     rotation = rotation_man_4;
-                    isFilpX = !isFilpX;
-                    hasEffectDelay = true;
+                    isFlipX = !isFlipX;
+                    isBack = true;
                     break;
             }
         }
@@ -182,15 +182,15 @@ public class ThighComponent : BodyComponent
                     position = position_woman_3;
                     sprite = bloodLimb1;
                     rotation = rotation_woman_3;
-                    isFilpX = !isFilpX;
-                    hasEffectDelay = true;
+                    isFlipX = !isFlipX;
+                    isBack = true;
                     break;
                 case ThighWound.Back2:
                     position = position_woman_4;
                     sprite = bloodLimb2;
                     rotation = rotation_woman_4;
-                    isFilpX = !isFilpX;
-                    hasEffectDelay = true;
+                    isFlipX = !isFlipX;
+                    isBack = true;
                     break;
             }
         }
@@ -211,7 +211,7 @@ public class ThighComponent : BodyComponent
         sr.sprite = sprite;
         // The mark is drawn one order above the limb sprite so it is not hidden by it.
         sr.sortingOrder = spriteRenderer.sortingOrder + 1;
-        sr.flipX = isFilpX;
+        sr.flipX = isFlipX;
 
         if (hasEffect)
         {
@@ -222,7 +222,7 @@ public class ThighComponent : BodyComponent
             ParticleManager.Instance.PlayEffect(ParticleType.HeadShootBloodDirectional, worldPos, Quaternion.Euler(new Vector3(angle - 180, 90, 0)));
             if (playerController.PlayerType == PlayerType.Player && GameData.Instance.gameMode == GameMode.KnifeGame)
             {
-                playerController.AddKnife(go.transform, sr.sortingOrder, hasEffectDelay);
+                playerController.AddKnife(go.transform, sr.sortingOrder, isBack);
             }
         }
 

@@ -170,10 +170,10 @@ public class TrunkComponent : BodyComponent
         Vector3 position = Vector3.zero;
         Sprite sprite = null;
         Vector3 rotation = Vector3.zero;
-        bool isFilpX = false;
+        bool isFlipX = false;
         // The torso marks sit one sorting order above the trunk sprite.
         int sortingOrderAdd = 1;
-        bool hasEffectDelay = false;
+        bool isBack = false;
         if (playerController.SkType == SkeletonType.Man)
         {
             switch (twt)
@@ -197,20 +197,20 @@ public class TrunkComponent : BodyComponent
                     position = position_man_4;
                     rotation = rotation_man_4;
                     sprite = blood4;
-                    // Sectors 4 to 6 are on the back side, so their knives are delayed.
-                    hasEffectDelay = true;
+                    // Sectors 4 to 6 are on the back side, so their knives are mirrored.
+                    isBack = true;
                     break;
                 case TrunkWoundType.Blood5:
                     position = position_man_5;
                     rotation = rotation_man_5;
                     sprite = blood5;
-                    hasEffectDelay = true;
+                    isBack = true;
                     break;
                 case TrunkWoundType.Blood6:
                     position = position_man_6;
                     rotation = rotation_man_6;
                     sprite = blood6;
-                    hasEffectDelay = true;
+                    isBack = true;
                     break;
             }
         }
@@ -237,19 +237,19 @@ public class TrunkComponent : BodyComponent
                     position = position_woman_4;
                     rotation = rotation_woman_4;
                     sprite = blood4;
-                    hasEffectDelay = true;
+                    isBack = true;
                     break;
                 case TrunkWoundType.Blood5:
                     position = position_woman_5;
                     rotation = rotation_woman_5;
                     sprite = blood5;
-                    hasEffectDelay = true;
+                    isBack = true;
                     break;
                 case TrunkWoundType.Blood6:
                     position = position_woman_6;
                     rotation = rotation_woman_6;
                     sprite = blood6;
-                    hasEffectDelay = true;
+                    isBack = true;
                     break;
             }
         }
@@ -258,7 +258,7 @@ public class TrunkComponent : BodyComponent
         // as the limbs' negation.
         if (playerController.PlayerType == PlayerType.Enemy)
         {
-            isFilpX = true;
+            isFlipX = true;
         }
         else
         {
@@ -274,7 +274,7 @@ public class TrunkComponent : BodyComponent
         SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
         sr.sprite = sprite;
         sr.sortingOrder = spriteRenderer.sortingOrder + sortingOrderAdd;
-        sr.flipX = isFilpX;
+        sr.flipX = isFlipX;
 
         if (hasEffect)
         {
@@ -284,7 +284,7 @@ public class TrunkComponent : BodyComponent
             if (playerController.PlayerType == PlayerType.Player && GameData.Instance.gameMode == GameMode.KnifeGame)
             {
                 // The knife is parented to the new mark object and inherits its sorting order.
-                playerController.AddKnife(go.transform, sr.sortingOrder, hasEffectDelay);
+                playerController.AddKnife(go.transform, sr.sortingOrder, isBack);
             }
         }
     }

@@ -46,7 +46,7 @@ namespace ZendaRa
         /// <summary>
         /// Walking speed.
         /// </summary>
-        public void NomalSpeed()
+        public void NormalSpeed()
         {
             speed = normalSpeed;
         }

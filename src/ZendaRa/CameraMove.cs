@@ -147,7 +147,7 @@ namespace ZendaRa
             StartCoroutine(SetCameraShake());
         }
 
-        public void setCameraBigShake()
+        public void SetCameraBigShake()
         {
             cameraShakeConfig = bigCameraShakeConfig;
             StartCoroutine(SetCameraShake());

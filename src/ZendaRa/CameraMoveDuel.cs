@@ -95,13 +95,13 @@ namespace ZendaRa
                     if (!zoom)
                     {
                         float maxBodyPositionOfPlayer = player.GetMaxBodyPosition();
-                        float maxBodyPositionOfPlayer2 = opponent.GetMaxBodyPosition();
+                        float maxBodyPositionOfOpponent = opponent.GetMaxBodyPosition();
                         // Fighters at x -3 and 5 with blank 4: width 16, size 16 × 0.28125 = 4.5,
                         // and x lands on the midpoint 1.
-                        float blankInOrth = Mathf.Abs(maxBodyPositionOfPlayer - maxBodyPositionOfPlayer2) + zoomCamera1.playerBlank * 2;
+                        float blankInOrth = Mathf.Abs(maxBodyPositionOfPlayer - maxBodyPositionOfOpponent) + zoomCamera1.playerBlank * 2;
                         float orthSize = blankInOrth * orthFractor;
-                        float positionX = (maxBodyPositionOfPlayer < maxBodyPositionOfPlayer2) ?
-                        (maxBodyPositionOfPlayer - zoomCamera1.playerBlank + blankInOrth * 0.5f) : (maxBodyPositionOfPlayer2 - zoomCamera1.playerBlank + blankInOrth * 0.5f);
+                        float positionX = (maxBodyPositionOfPlayer < maxBodyPositionOfOpponent) ?
+                        (maxBodyPositionOfPlayer - zoomCamera1.playerBlank + blankInOrth * 0.5f) : (maxBodyPositionOfOpponent - zoomCamera1.playerBlank + blankInOrth * 0.5f);
                         // Maps size orthogMin..orthogMax linearly onto positionYMin..PositionYMax
                         // without clamping; size 12.5 gives y 6.
                         float positionY = zoomCamera1.positionYMin + (orthSize - zoomCamera1.orthogMin) / (zoomCamera1.orthogMax - zoomCamera1.orthogMin) * (zoomCamera1.PositionYMax - zoomCamera1.positionYMin);
@@ -121,19 +121,19 @@ namespace ZendaRa
                         Time.timeScale = Mathf.Lerp(Time.timeScale, zoomCamera1.timeScaleZoom, zoomCamera1.speedLerpZoom);
                     }
                     // 0 at orthogMin, 1 at orthogMax.
-                    float parallexLevel = (mainCamera.orthographicSize - zoomCamera1.orthogMin) / (zoomCamera1.orthogMax - zoomCamera1.orthogMin);
-                    BackGroundManager.Instance.LayerScaleAndMove(parallexLevel, transform.position.x, Direction.None);
+                    float parallaxLevel = (mainCamera.orthographicSize - zoomCamera1.orthogMin) / (zoomCamera1.orthogMax - zoomCamera1.orthogMin);
+                    BackGroundManager.Instance.LayerScaleAndMove(parallaxLevel, transform.position.x, Direction.None);
                     break;
                 case CameraMode.ShootKnife:
                     if (!zoom)
                     {
                         // Unlike the duel mode, this uses the fighters' transform x.
                         float maxBodyPositionOfPlayer = player.transform.position.x;
-                        float maxBodyPositionOfPlayer2 = opponent.transform.position.x;
-                        float blankInOrth = Mathf.Abs(maxBodyPositionOfPlayer - maxBodyPositionOfPlayer2) + zoomCamera2.playerBlank * 2;
+                        float maxBodyPositionOfOpponent = opponent.transform.position.x;
+                        float blankInOrth = Mathf.Abs(maxBodyPositionOfPlayer - maxBodyPositionOfOpponent) + zoomCamera2.playerBlank * 2;
                         float orthSize = blankInOrth * orthFractor;
-                        float positionX = (maxBodyPositionOfPlayer < maxBodyPositionOfPlayer2) ?
-                        (maxBodyPositionOfPlayer - zoomCamera2.playerBlank + blankInOrth * 0.5f) : (maxBodyPositionOfPlayer2 - zoomCamera2.playerBlank + blankInOrth * 0.5f);
+                        float positionX = (maxBodyPositionOfPlayer < maxBodyPositionOfOpponent) ?
+                        (maxBodyPositionOfPlayer - zoomCamera2.playerBlank + blankInOrth * 0.5f) : (maxBodyPositionOfOpponent - zoomCamera2.playerBlank + blankInOrth * 0.5f);
                         float positionY = zoomCamera2.positionYMin + (orthSize - zoomCamera2.orthogMin) / (zoomCamera2.orthogMax - zoomCamera2.orthogMin) * (zoomCamera2.PositionYMax - zoomCamera2.positionYMin);
                         mainCamera.orthographicSize = Mathf.Lerp(mainCamera.orthographicSize, orthSize, zoomCamera2.speedLerp);
                         mainCamera.transform.position = Vector3.Lerp(mainCamera.transform.position,
@@ -147,8 +147,8 @@ namespace ZendaRa
                             new Vector3(zoomTarget.x, zoomTarget.y, cameraPositionZ), zoomCamera2.speedLerpZoom);
                         Time.timeScale = Mathf.Lerp(Time.timeScale, zoomCamera2.timeScaleZoom, zoomCamera2.speedLerpZoom);
                     }
-                    float parallexLevelKnife = (mainCamera.orthographicSize - zoomCamera2.orthogMin) / (zoomCamera2.orthogMax - zoomCamera2.orthogMin);
-                    BackGroundManager.Instance.LayerScaleAndMove(parallexLevelKnife, transform.position.x, Direction.None);
+                    float parallaxLevelKnife = (mainCamera.orthographicSize - zoomCamera2.orthogMin) / (zoomCamera2.orthogMax - zoomCamera2.orthogMin);
+                    BackGroundManager.Instance.LayerScaleAndMove(parallaxLevelKnife, transform.position.x, Direction.None);
                     break;
             }
         }
