@@ -20,14 +20,14 @@ public class AdsDisplay : MonoBehaviour
     private void watchAds()
     {
         AudioManager.Instance.PlayTone(ToneType.ButtonClick);
-        PluginManager.Instance.ShowRewardAds(adsFinshed, RewardVideoChanel.UNITY);
+        PluginManager.Instance.ShowRewardAds(adsFinished, RewardVideoChannel.UNITY);
     }
 
     /// <summary>
     /// Reward callback. The count is raised before the notification, so listeners read the new
     /// value.
     /// </summary>
-    private void adsFinshed()
+    private void adsFinished()
     {
         GameData.Instance.profileData.AdsCount++;
         Singleton<XJEventManager>.Instance.PostNotification(XJEventType.WatchAds_End, this, EventArgs.Empty);

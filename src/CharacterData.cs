@@ -174,8 +174,8 @@ public class CharacterData : ZendaRaObject
     /// </summary>
     void InsertToDatabase()
     {
-        string owner = own ? "1" : "0";
-        using (IDataReader reader = dbAccess.InsertIntoSpecific("character", new string[] { "id", "exp", "own" }, new string[] { id + "", CurrentExp + "", owner }))
+        string ownText = own ? "1" : "0";
+        using (IDataReader reader = dbAccess.InsertIntoSpecific("character", new string[] { "id", "exp", "own" }, new string[] { id + "", CurrentExp + "", ownText }))
         {
         }
     }

@@ -163,20 +163,20 @@ public class ChoseLiveUIManager : MonoBehaviour
 
 
         //按钮位置
-        int templistCount = buttonTransformList.Count;
-        if(templistCount == 1)
+        int buttonCount = buttonTransformList.Count;
+        if(buttonCount == 1)
         {
             buttonTransformList[0].gameObject.SetActive(true);
             buttonTransformList[0].localPosition = new Vector3(pos0, buttonTransformList[0].localPosition.y, buttonTransformList[0].localPosition.z);
         }
-        else if (templistCount == 2)
+        else if (buttonCount == 2)
         {
             buttonTransformList[0].gameObject.SetActive(true);
             buttonTransformList[1].gameObject.SetActive(true);
             buttonTransformList[0].localPosition = new Vector3(pos1, buttonTransformList[0].localPosition.y, buttonTransformList[0].localPosition.z);
             buttonTransformList[1].localPosition = new Vector3(pos2, buttonTransformList[1].localPosition.y, buttonTransformList[1].localPosition.z);
         }
-        else if (templistCount == 3)
+        else if (buttonCount == 3)
         {
             buttonTransformList[0].gameObject.SetActive(true);
             buttonTransformList[1].gameObject.SetActive(true);

@@ -191,7 +191,7 @@ public class ChosePlayerUIManager : MonoBehaviour
     /// Passed as the success callback to the coin and ads buttons. It unlocks the character held in
     /// playerInfo when the callback runs.
     /// </summary>
-    void Unlockplayer()
+    void UnlockPlayer()
     {
         playerInfo.Own = true;
         scrollRectHelper.RefreshLock(scrollRectHelper.CurrentIndex);
@@ -251,7 +251,7 @@ public class ChosePlayerUIManager : MonoBehaviour
                 buttonCoin.coinText.text = playerInfo.goldCost + string.Empty;
                 buttonTransformList.Add(buttonCoin.transform);
                 //初始化
-               buttonCoin.Init(playerInfo, new BuyCoinContext(), GameCashType.Gold, () => Unlockplayer());
+               buttonCoin.Init(playerInfo, new BuyCoinContext(), GameCashType.Gold, () => UnlockPlayer());
             }
 
             // An iapProductId of "-1" means the character has no purchase option.
@@ -273,7 +273,7 @@ public class ChosePlayerUIManager : MonoBehaviour
             {
                 buttonTransformList.Add(buttonAds.transform);
                 //初始化
-                buttonAds.Init(playerInfo, GameCashType.AdsPoint, () => Unlockplayer());
+                buttonAds.Init(playerInfo, GameCashType.AdsPoint, () => UnlockPlayer());
             }
         }
 

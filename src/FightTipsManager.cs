@@ -12,7 +12,7 @@ public class FightTipsManager : MonoBehaviour
     private Text textTip;
     private Text coinText;
 
-    private bool InitOnce = false;
+    private bool initialized = false;
     private float tipsShowTime = 0;
     private static float SHOW_TIME = 0.6f;
 
@@ -28,13 +28,13 @@ public class FightTipsManager : MonoBehaviour
     {
         // The child lookups run only on the first enable, because the object is toggled on and off
         // again for every later tip.
-        if (!InitOnce)
+        if (!initialized)
         {
             icon = transform.Find("icon").GetComponent<Image>();
             textTip = transform.Find("Text").GetComponent<Text>();
             coinText = transform.Find("pb/Text").GetComponent<Text>();
 
-            InitOnce = true;
+            initialized = true;
         }
         tipsShowTime = SHOW_TIME;
         // Every enable resets the timer and starts a fresh countdown coroutine, because disabling

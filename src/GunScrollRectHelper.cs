@@ -51,7 +51,7 @@ public class GunScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHan
 
     [HideInInspector]
     private bool scrollDisable = false;
-    private float panleWidth;
+    private float panelWidth;
     private GameObject obj;
 
     private bool initOnce = false;
@@ -142,8 +142,8 @@ public class GunScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHan
 
         // Padding equal to half the container at each end lets the first and last items reach the
         // centre. Example: 5 guns, spacing 200, edge 300 gives 1400.
-        panleWidth = (gunDataList.Count - 1) * itemSpacing + 2 * itemEdgeSpacing;
-        content.sizeDelta = new Vector2(panleWidth, content.sizeDelta.y);
+        panelWidth = (gunDataList.Count - 1) * itemSpacing + 2 * itemEdgeSpacing;
+        content.sizeDelta = new Vector2(panelWidth, content.sizeDelta.y);
 
         for (int i = 0; i < gunDataList.Count; i++)
         {
@@ -229,7 +229,7 @@ public class GunScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHan
         }
 
         // The right arrow hides within half a spacing of the far end.
-        if (length >= panleWidth - containerWidth - itemSpacing / 2)
+        if (length >= panelWidth - containerWidth - itemSpacing / 2)
         {
             rightArrowRt.gameObject.SetActive(false);
         }

@@ -34,7 +34,7 @@ public class HelmetScrollRectHelper : MonoBehaviour , IBeginDragHandler, IEndDra
 
         [HideInInspector]
         private bool scrollDisable = false;
-        private float panleWidth;
+        private float panelWidth;
         private GameObject obj;
 
         private bool initOnce = false;
@@ -125,8 +125,8 @@ public class HelmetScrollRectHelper : MonoBehaviour , IBeginDragHandler, IEndDra
 
             // Total content width: with 5 items, spacing 200 and edge 300, this is 4*200 + 600 =
             // 1400.
-            panleWidth = (dataList.Count - 1) * itemSpacing + itemEdgeSpacing * 2;
-            panel.sizeDelta = new Vector2(panleWidth, panel.sizeDelta.y);
+            panelWidth = (dataList.Count - 1) * itemSpacing + itemEdgeSpacing * 2;
+            panel.sizeDelta = new Vector2(panelWidth, panel.sizeDelta.y);
             for (int i = 0; i < dataList.Count; i++)
             {
                 obj = ResourceManager.Instance.GetObjectFromPool("View/HomeScene/helmet_item", true, 5,
@@ -227,7 +227,7 @@ public class HelmetScrollRectHelper : MonoBehaviour , IBeginDragHandler, IEndDra
 
             // Right arrow hides within half a step of the last scroll position, panel width minus
             // viewport width.
-            if (deltaDis >= (panleWidth - containerWidth - itemSpacing/2))
+            if (deltaDis >= (panelWidth - containerWidth - itemSpacing/2))
             {
                 rightArrowRt.gameObject.SetActive(false);
             }

@@ -13,7 +13,7 @@ public class HomeSceneMainMenuView : BaseView
     public static HomeSceneMainMenuView Instance;
 
     private Button setupButton;
-    private Button buygoldButton;
+    private Button buyGoldButton;
     private Button characterButton;
     private Button gunButton;
     private Button helmetButton;
@@ -24,7 +24,7 @@ public class HomeSceneMainMenuView : BaseView
 
     private GameObject playerObj;
     private GameObject gunObj;
-    private GameObject hairObj;
+    private GameObject helmetObj;
     private GameObject liveObj;
     private Image gunImage;
     private Image headImage;
@@ -60,7 +60,7 @@ public class HomeSceneMainMenuView : BaseView
         Singleton<XJEventManager>.Instance.AddListener(XJEventType.EQUIP_CHARACTER, OnUpgradeCharacterEnd);
         Singleton<XJEventManager>.Instance.AddListener(XJEventType.EQUIP_GUN, OnChangeGunEnd);
         Singleton<XJEventManager>.Instance.AddListener(XJEventType.EQUIP_HEAD, OnUpgradeHeadEnd);
-        Singleton<XJEventManager>.Instance.AddListener(XJEventType.DAILYGIFT_END, OnDaliyGiftEnd);
+        Singleton<XJEventManager>.Instance.AddListener(XJEventType.DAILYGIFT_END, OnDailyGiftEnd);
         Singleton<XJEventManager>.Instance.AddListener(XJEventType.BuyLives_End, RefreshLives);
 
         AudioManager.Instance.PlayRandomMusic(MusicType.bg0, 5);
@@ -71,7 +71,7 @@ public class HomeSceneMainMenuView : BaseView
         Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.EQUIP_CHARACTER, OnUpgradeCharacterEnd);
         Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.EQUIP_GUN, OnChangeGunEnd);
         Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.EQUIP_HEAD, OnUpgradeHeadEnd);
-        Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.DAILYGIFT_END, OnDaliyGiftEnd);
+        Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.DAILYGIFT_END, OnDailyGiftEnd);
         Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.BuyLives_End, RefreshLives);
         AudioManager.Instance.StopMusic();
     }
@@ -86,7 +86,7 @@ public class HomeSceneMainMenuView : BaseView
         base.InitOnce();
 
         setupButton = transform.Find("setup_button").GetComponent<Button>();
-        buygoldButton = transform.Find("gold/buycoin").GetComponent<Button>();
+        buyGoldButton = transform.Find("gold/buycoin").GetComponent<Button>();
         characterButton = transform.Find("bg/cosplaybutton/character").GetComponent<Button>();
         gunButton = transform.Find("bg/cosplaybutton/gun").GetComponent<Button>();
         helmetButton = transform.Find("bg/cosplaybutton/helmet").GetComponent<Button>();
@@ -97,7 +97,7 @@ public class HomeSceneMainMenuView : BaseView
 
         playerObj = transform.Find("bg/detal_player").gameObject;
         gunObj = transform.Find("bg/detal_gun").gameObject;
-        hairObj = transform.Find("bg/detal_helmet").gameObject;
+        helmetObj = transform.Find("bg/detal_helmet").gameObject;
         liveObj = transform.Find("bg/detal_live").gameObject;
         gunImage = transform.Find("bg/cosplaybutton/gun/Image").GetComponent<Image>();
         headImage = transform.Find("bg/cosplaybutton/helmet/Image").GetComponent<Image>();
@@ -120,7 +120,7 @@ public class HomeSceneMainMenuView : BaseView
         }
 
         // Listeners are added here, once, so repeated OnEnter calls do not add duplicate handlers.
-        OnButtonClick();
+        AddButtonListeners();
     }
 
 
@@ -147,7 +147,7 @@ public class HomeSceneMainMenuView : BaseView
                 break;
 
             case EnterHomeSceneMode.HomeView_helmet:
-                Hair();
+                Helmet();
                 break;
 
         }         
@@ -178,7 +178,7 @@ public class HomeSceneMainMenuView : BaseView
 
     void Init()
     {      
-        RefreshDetal();
+        RefreshDetail();
         GenerateCharacter();
     }
 
@@ -200,7 +200,7 @@ public class HomeSceneMainMenuView : BaseView
 
     void GetCharacter()
     {
-        // characterId must be set by RefreshDetal first, and must be a key in the character
+        // characterId must be set by RefreshDetail first, and must be a key in the character
         // dictionary.
         GameObject obj = Resources.Load("Prefab/player/" + GameData.Instance.characterDataDictionary[characterId].resourceName) as GameObject;
         characterObj = Instantiate(obj);
@@ -277,13 +277,13 @@ public class HomeSceneMainMenuView : BaseView
         }
     }
 
-    void OnButtonClick()
+    void AddButtonListeners()
     {
         setupButton.onClick.AddListener(Setup);
-        buygoldButton.onClick.AddListener(BuyCoin);
+        buyGoldButton.onClick.AddListener(BuyCoin);
         characterButton.onClick.AddListener(Character);
         gunButton.onClick.AddListener(Gun);
-        helmetButton.onClick.AddListener(Hair);
+        helmetButton.onClick.AddListener(Helmet);
         liveButton.onClick.AddListener(Live);
         dailySignButton.onClick.AddListener(DailySign);
         startButton.onClick.AddListener(StartMode);
@@ -344,7 +344,7 @@ public class HomeSceneMainMenuView : BaseView
     {
         playerObj.SetActive(true);
         gunObj.SetActive(false);
-        hairObj.SetActive(false);
+        helmetObj.SetActive(false);
         liveObj.SetActive(false);
         ChosePlayerUIManager.Instance.Init();
         ChosePlayerUIManager.Instance.GetIndexByCharacterId();
@@ -358,7 +358,7 @@ public class HomeSceneMainMenuView : BaseView
 
         playerObj.SetActive(true);
         gunObj.SetActive(false);
-        hairObj.SetActive(false);
+        helmetObj.SetActive(false);
         liveObj.SetActive(false);
         ChosePlayerUIManager.Instance.Init();
         ChosePlayerUIManager.Instance.GetIndexByCharacterId();
@@ -371,7 +371,7 @@ public class HomeSceneMainMenuView : BaseView
         AudioManager.Instance.PlayTone(ToneType.ButtonClick);
         playerObj.SetActive(false);
         gunObj.SetActive(true);
-        hairObj.SetActive(false);
+        helmetObj.SetActive(false);
         liveObj.SetActive(false);
         ChoseGunUIManager.Instance.Init();
         ChoseGunUIManager.Instance.GetIndexByGunId();
@@ -379,12 +379,12 @@ public class HomeSceneMainMenuView : BaseView
     }
 
     //头盔界面
-    void Hair()
+    void Helmet()
     {
         AudioManager.Instance.PlayTone(ToneType.ButtonClick);
         playerObj.SetActive(false);
         gunObj.SetActive(false);
-        hairObj.SetActive(true);
+        helmetObj.SetActive(true);
         liveObj.SetActive(false);
         ChoseHelmetUIManager.Instance.Init();
         ChoseHelmetUIManager.Instance.GetIndexByHelmetId();
@@ -397,7 +397,7 @@ public class HomeSceneMainMenuView : BaseView
         AudioManager.Instance.PlayTone(ToneType.ButtonClick);
         playerObj.SetActive(false);
         gunObj.SetActive(false);
-        hairObj.SetActive(false);
+        helmetObj.SetActive(false);
         liveObj.SetActive(true);
     }
     #region  RefreshLives
@@ -411,7 +411,7 @@ public class HomeSceneMainMenuView : BaseView
     /// Reads the equipped ids from the profile; every later lookup needs these ids to exist in
     /// their dictionaries.
     /// </summary>
-    void RefreshDetal()
+    void RefreshDetail()
     {
         gunId = GameData.Instance.profileData.CurrentGunId;
         headId = GameData.Instance.profileData.CurrentHelmetId;
@@ -466,12 +466,12 @@ public class HomeSceneMainMenuView : BaseView
         }
         int exp = characterDic[characterId].CurrentExp;
         int remainExp = characterDic[characterId].GetRemainExp(exp);
-        int currentExp = GameData.Instance.expDataDictionary[characterDic[characterId].expId].expRewardList[characterLevel] ;
+        int levelExp = GameData.Instance.expDataDictionary[characterDic[characterId].expId].expRewardList[characterLevel] ;
 
-        expText.text =  remainExp + "/" + currentExp;
+        expText.text =  remainExp + "/" + levelExp;
         // Fill is the fraction of the current level gained, such as 30/120 giving 0.25; the
         // requirement must not be 0.
-        expImage.fillAmount = (float)remainExp / currentExp;
+        expImage.fillAmount = (float)remainExp / levelExp;
 
         // At the top level the text and bar are replaced with the localized max state.
         if (characterDic[characterId].ExpToLevel() >= 9)
@@ -483,24 +483,24 @@ public class HomeSceneMainMenuView : BaseView
 
     public void OnChangeGunEnd(object sender, EventArgs args)
     {
-        RefreshDetal();
+        RefreshDetail();
         GenerateGun();
     }
 
     public void OnUpgradeHeadEnd(object sender, EventArgs args)
     {
-        RefreshDetal();
+        RefreshDetail();
         // Helmet changes restyle the existing preview instead of rebuilding it.
         characterObj.GetComponent<PlayerController>().ChangeDecorate(headId);
     }
 
     public void OnUpgradeCharacterEnd(object sender, EventArgs args)
     {
-        RefreshDetal();
+        RefreshDetail();
         GenerateCharacter();
     }
 
-    public void OnDaliyGiftEnd(object sender, EventArgs args)
+    public void OnDailyGiftEnd(object sender, EventArgs args)
     {
         dailySignButton.gameObject.SetActive(false);
     }

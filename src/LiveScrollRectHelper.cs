@@ -40,7 +40,7 @@ public class LiveScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHa
     [HideInInspector]
     private bool scrollDisable;
 
-    private float panleWidth;
+    private float panelWidth;
     private GameObject obj;
 
     public int CurrentIndex { get { return currentIndex; } }
@@ -121,8 +121,8 @@ public class LiveScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHa
         List<LiveData> liveDataList = GameData.Instance.liveDataList;
         // Content width holds all gaps plus the two end paddings; e.g. 5 entries, spacing 300 and
         // padding 450 give 4*300+900 = 2100.
-        panleWidth = (liveDataList.Count - 1) * itemSpacing + 2 * itemEdgeSpacing;
-        contentRt.sizeDelta = new Vector2(panleWidth, contentRt.sizeDelta.y);
+        panelWidth = (liveDataList.Count - 1) * itemSpacing + 2 * itemEdgeSpacing;
+        contentRt.sizeDelta = new Vector2(panelWidth, contentRt.sizeDelta.y);
         for (int i = 0; i < liveDataList.Count; i++)
         {
            
@@ -172,13 +172,13 @@ public class LiveScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHa
         for (int i = 0; i < itemList.Count; i++)
         {
             //container中心位置到每一个Item的距离
-            float distant = Mathf.Abs(itemList[i].transform.localPosition.x - (-scrollPanelRt.anchoredPosition.x + itemEdgeSpacing));
-            if (distant <= itemEdgeSpacing)
+            float distance = Mathf.Abs(itemList[i].transform.localPosition.x - (-scrollPanelRt.anchoredPosition.x + itemEdgeSpacing));
+            if (distance <= itemEdgeSpacing)
             {
                 // Scale rises from baseScale at half a container away to twice baseScale at the
                 // centre; with itemScaleScope 1.5 and distance 0.5 of the padding, the factor is 1
                 // + (1 - 0.5/1.5), about 1.67.
-                itemList[i].transform.localScale = Vector3.one * baseScale * (1 + Mathf.Clamp(1 - distant / (itemScaleScope * itemEdgeSpacing), 0, 1));
+                itemList[i].transform.localScale = Vector3.one * baseScale * (1 + Mathf.Clamp(1 - distance / (itemScaleScope * itemEdgeSpacing), 0, 1));
             }
             else
             {
@@ -205,8 +205,8 @@ public class LiveScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHa
         }
         lastIndex = currentIndex;
 
-        float curPostionX = -scrollPanelRt.anchoredPosition.x;
-        if (curPostionX >= itemSpacing / 2)
+        float curPositionX = -scrollPanelRt.anchoredPosition.x;
+        if (curPositionX >= itemSpacing / 2)
         {
             leftArrowRt.gameObject.SetActive(true);
         }
@@ -216,7 +216,7 @@ public class LiveScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHa
         }
 
         // Hides the right arrow within half a spacing of the far end of the content.
-        if (curPostionX >= panleWidth - containerWidth - itemSpacing / 2)
+        if (curPositionX >= panelWidth - containerWidth - itemSpacing / 2)
         {
             rightArrowRt.gameObject.SetActive(false);
         }

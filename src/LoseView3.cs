@@ -21,7 +21,7 @@ public class LoseView3 : BaseView
 	private Button quit;
 	private Button useRelive;
 	private Image gray;
-	private List<LiveData> liveDataArray;
+	private List<LiveData> liveDataList;
 	private Text title;
 	private ButtonIap buttonIap;
 	private Text buyReliveText;
@@ -42,11 +42,11 @@ public class LoseView3 : BaseView
 
 	private void success (object sender, System.EventArgs args)
 	{
-		IapEventArgs gameUIEventArgs = (IapEventArgs)args;
+		IapEventArgs eventArgs = (IapEventArgs)args;
 	
 		// Only the product with id "1000" grants a life. Any other product, or a failed purchase,
 		// is ignored.
-		if (gameUIEventArgs.Success && gameUIEventArgs.IapProduct.id == "1000") {
+		if (eventArgs.Success && eventArgs.IapProduct.id == "1000") {
 			GameData.Instance.profileData.Lives += 1;
 			RefreshView ();
 		}
@@ -58,7 +58,7 @@ public class LoseView3 : BaseView
 			buttonIap.gameObject.SetActive (true);
 			useRelive.gameObject.SetActive (false);
 			// Uses the first live-data entry's product. An empty liveDataList throws here.
-			buttonIap.Init (GameData.Instance.iapProductDataDictionary[liveDataArray[0].iapProductId]);
+			buttonIap.Init (GameData.Instance.iapProductDataDictionary[liveDataList[0].iapProductId]);
 		} else {
 			buttonIap.gameObject.SetActive (false);
 			useRelive.gameObject.SetActive (true);
@@ -84,7 +84,7 @@ public class LoseView3 : BaseView
 		useRelive = transform.Find ("bg/useRelive").GetComponent<Button>();
 		buttonIap = transform.Find("bg/buyRelive").GetComponent<ButtonIap>();
 		quit = transform.Find("bg/quit").GetComponent<Button>();
-		liveDataArray = GameData.Instance.liveDataList;
+		liveDataList = GameData.Instance.liveDataList;
 		title = transform.Find ("bg/Text").GetComponent<Text>();
 		buyReliveText = transform.Find ("bg/buyRelive/Text (1)").GetComponent<Text>();
 		quitText = transform.Find ("bg/quit/Text (1)").GetComponent<Text>();
@@ -93,7 +93,7 @@ public class LoseView3 : BaseView
 		title.text = LTLocalization.GetText("56");
 		quitText.text = LTLocalization.GetText("59");
 
-		// Must run after all field lookups and liveDataArray are set, since RefreshView reads
+		// Must run after all field lookups and liveDataList are set, since RefreshView reads
 		// them.
 		RefreshView ();
 

@@ -31,7 +31,7 @@ public class PauseView : BaseView
 	{
 		base.InitOnce ();
 		Init ();
-		Regist ();
+		Register ();
 	}
 
 	public override void OnEnter(BaseContext context){
@@ -117,7 +117,7 @@ public class PauseView : BaseView
 		RefreshSoundStatus ();
 	}
 
-	private void Regist(){
+	private void Register(){
 		music.onClick.AddListener (OnClickMusic);
 		sound.onClick.AddListener (OnClickSound);
 		exit.onClick.AddListener (OnClickExit);

@@ -34,8 +34,8 @@ public class PlayerScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDrag
 
     private int currentIndex;
     private int lastIndex;
-    private float panleWidth;
-    private Vector2 startPostion;
+    private float panelWidth;
+    private Vector2 startPosition;
     private GameObject obj;
     /// <summary>
     /// 当前检测到的对象
@@ -98,8 +98,8 @@ public class PlayerScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDrag
         RectTransform contentRt = scrollRect.content;//scrollRect的Content就是Panel,主要获得它。
         // Width covers all gaps plus half-container padding at each end, so the end items can
         // reach the centre.
-        panleWidth = (characterDataList.Count - 1) * itemSpacing + 2 * itemEdgeSpacing;
-        contentRt.sizeDelta = new Vector2(panleWidth, contentRt.sizeDelta.y);
+        panelWidth = (characterDataList.Count - 1) * itemSpacing + 2 * itemEdgeSpacing;
+        contentRt.sizeDelta = new Vector2(panelWidth, contentRt.sizeDelta.y);
 
         for (int i = 0; i < characterDataList.Count; i++)
         {
@@ -146,12 +146,12 @@ public class PlayerScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDrag
         for (int i = 0; i < itemList.Count; i++)
         {
             //container中心位置到每一个Item的距离
-            float distant = Mathf.Abs(itemList[i].transform.localPosition.x - (-scrollPanelRt.anchoredPosition.x + itemEdgeSpacing));
-            if (distant <= itemEdgeSpacing)
+            float distance = Mathf.Abs(itemList[i].transform.localPosition.x - (-scrollPanelRt.anchoredPosition.x + itemEdgeSpacing));
+            if (distance <= itemEdgeSpacing)
             {
                 // Scale goes up to twice baseScale at the centre and down to baseScale at half a
                 // container away.
-                itemList[i].transform.localScale = Vector3.one * baseScale * (1 + Mathf.Clamp(1 - distant / (itemScaleScope * itemEdgeSpacing), 0, 1));                
+                itemList[i].transform.localScale = Vector3.one * baseScale * (1 + Mathf.Clamp(1 - distance / (itemScaleScope * itemEdgeSpacing), 0, 1));                
             }
             else
             {
@@ -174,8 +174,8 @@ public class PlayerScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDrag
             indexChangeDelegate();
         }
         lastIndex = currentIndex;
-        float curPostionX = -scrollPanelRt.anchoredPosition.x;
-        if (curPostionX >= itemSpacing / 2)
+        float curPositionX = -scrollPanelRt.anchoredPosition.x;
+        if (curPositionX >= itemSpacing / 2)
         {
             leftArrowRt.gameObject.SetActive(true);
         }
@@ -185,7 +185,7 @@ public class PlayerScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDrag
         }
 
         // Hides the right arrow within half a spacing of the content's end.
-        if (curPostionX >= panleWidth - containerWidth - itemSpacing / 2)
+        if (curPositionX >= panelWidth - containerWidth - itemSpacing / 2)
         {
             rightArrowRt.gameObject.SetActive(false);
         }

@@ -18,7 +18,7 @@ public class QuickGameHintView : BaseView
 {
 	private Button continueButton;
 	private Image player;
-	private Image nameImage;
+	private Image gunImage;
 	private Text attackText;
 	private Text defenseText;
 	private Text liveText;
@@ -27,7 +27,7 @@ public class QuickGameHintView : BaseView
 		base.InitOnce ();
 		continueButton = transform.Find ("continue").GetComponent<Button> ();
 		player = transform.Find ("bg/playerIcon").GetComponent<Image> ();
-		nameImage = transform.Find ("bg/gun").GetComponent<Image> ();
+		gunImage = transform.Find ("bg/gun").GetComponent<Image> ();
 		attackText = transform.Find ("bg/goods/attack").GetComponent<Text> ();
 		defenseText = transform.Find ("bg/goods/defense").GetComponent<Text> ();
 		liveText = transform.Find ("bg/goods/live").GetComponent<Text> ();
@@ -42,7 +42,7 @@ public class QuickGameHintView : BaseView
 
 		string gunId = GameData.Instance.profileData.CurrentGunId;
 		GunData gunData = GameData.Instance.gunDataDictionary [gunId];
-		nameImage.sprite = Resources.Load<Sprite> (gunData.iconName);
+		gunImage.sprite = Resources.Load<Sprite> (gunData.iconName);
 
 		continueButton.onClick.AddListener (() => {
 			AudioManager.Instance.PlayTone (ToneType.ButtonClick);

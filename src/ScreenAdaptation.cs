@@ -9,26 +9,26 @@ public class ScreenAdaptation : MonoBehaviour
     void Start()
     {
 
-        float NeedWight = 1370;
-        float NeedHeight = 768;
-        float screenWight = 0;
+        float needWidth = 1370;
+        float needHeight = 768;
+        float screenWidth = 0;
         float screenHeight = 0;
         int state = 0;
 
-        screenWight = Screen.width;
+        screenWidth = Screen.width;
         screenHeight = Screen.height;
 
         //你要的高宽比
-        float ScreenNeedProportion = NeedWight / NeedHeight;
+        float screenNeedProportion = needWidth / needHeight;
         //你真机的高宽比
-        float ScreenPhpneProportion = screenWight / screenHeight;
+        float screenPhoneProportion = screenWidth / screenHeight;
         //如果不等于你要的高宽比就变成你要的
 
-        if (ScreenPhpneProportion < ScreenNeedProportion)
+        if (screenPhoneProportion < screenNeedProportion)
         {
             // This branch only runs when the needed ratio exceeds the screen ratio, so the
             // quotient is above 1 and state becomes at least 1.
-            state = (int)(ScreenNeedProportion / ScreenPhpneProportion);
+            state = (int)(screenNeedProportion / screenPhoneProportion);
         }
         CanvasScaler cs = transform.GetComponent<CanvasScaler>();
 

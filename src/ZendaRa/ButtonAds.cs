@@ -29,7 +29,7 @@ namespace ZendaRa
             // wired either way.
             if (adsText != null)
             {
-                int AdsCount = GameData.Instance.profileData.AdsCount;
+                int adsCount = GameData.Instance.profileData.AdsCount;
                 if (type == GameCashType.AdsPoint)
                 {
 
@@ -37,7 +37,7 @@ namespace ZendaRa
                     {
                         case ZendaRaObjectType.Character:
                             CharacterData characterData = (CharacterData)zendaRaObject;
-                            adsText.text = AdsCount + "/" + characterData.adsCount;
+                            adsText.text = adsCount + "/" + characterData.adsCount;
                             // An owned item keeps its current enabled state and sprite. Lives has
                             // no ownership check, so it is always evaluated against the point
                             // count.
@@ -60,7 +60,7 @@ namespace ZendaRa
                             break;
                         case ZendaRaObjectType.Gun:
                             GunData gunData = (GunData)zendaRaObject;
-                            adsText.text = AdsCount + "/" + gunData.adsCount;
+                            adsText.text = adsCount + "/" + gunData.adsCount;
                             if (!gunData.Own)
                             {
                                 if (GameData.Instance.profileData.AdsCount < gunData.adsCount)
@@ -77,7 +77,7 @@ namespace ZendaRa
                             break;
                         case ZendaRaObjectType.Helmet:
                             HelmetData helmetData = (HelmetData)zendaRaObject;
-                            adsText.text = AdsCount + "/" + helmetData.adsCount;
+                            adsText.text = adsCount + "/" + helmetData.adsCount;
                             if (!helmetData.Own)
                             {
                                 if (GameData.Instance.profileData.AdsCount < helmetData.adsCount)
@@ -95,7 +95,7 @@ namespace ZendaRa
 
                         case ZendaRaObjectType.Lives:
                             LiveData live = (LiveData)zendaRaObject;
-                            adsText.text = AdsCount + "/" + live.adsCount;
+                            adsText.text = adsCount + "/" + live.adsCount;
                             if (GameData.Instance.profileData.AdsCount < live.adsCount)
                             {
                                 button.enabled = false;

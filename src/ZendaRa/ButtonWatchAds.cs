@@ -20,8 +20,8 @@ namespace ZendaRa
         public void Init(string ltlocalizationKey, Action successEvent)
         {
             adsAvailableKey = ltlocalizationKey;
-            var rvc = PluginManager.Instance.AvailableRewardVideoChanel();
-            buttonText.text = rvc == RewardVideoChanel.NONE ? LTLocalization.GetText(adsUnAvailableKey) : LTLocalization.GetText(adsAvailableKey);
+            var rvc = PluginManager.Instance.AvailableRewardVideoChannel();
+            buttonText.text = rvc == RewardVideoChannel.NONE ? LTLocalization.GetText(adsUnAvailableKey) : LTLocalization.GetText(adsAvailableKey);
 
             // This local variable hides the public button field; the field is not read in this
             // method.

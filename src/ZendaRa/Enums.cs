@@ -52,7 +52,7 @@ namespace ZendaRa
         AdsPoint,
     }
 
-    public enum LoadEvenetType
+    public enum LoadEventType
     {
         DATA_COMPLETE,
         FINISH,
@@ -74,7 +74,7 @@ namespace ZendaRa
         Level_up,
     }
 
-    public enum RewardVideoChanel
+    public enum RewardVideoChannel
     {
         NONE,
         UNITY,

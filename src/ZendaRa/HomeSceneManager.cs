@@ -16,13 +16,13 @@ namespace ZendaRa
             Instance = this;
         }
 
-        private void LoadEventSuccess(LoadEvenetType obj)
+        private void LoadEventSuccess(LoadEventType obj)
         {
-            if (obj == LoadEvenetType.FINISH)
+            if (obj == LoadEventType.FINISH)
             {
                 Init();
             }
-            else if (obj == LoadEvenetType.NETWORK_TIMEOUT)
+            else if (obj == LoadEventType.NETWORK_TIMEOUT)
             {
 
             }
@@ -52,11 +52,11 @@ namespace ZendaRa
             // The chosen background index is stored in shared data for other scenes to read.
             GameData.Instance.dataUnion.bgIndex = bgIndex;
 
-            GameObject cameraObj = Resources.Load("prefab/bg/Shadow Camera") as GameObject;
-            GameObject mainCameraObj = Instantiate(cameraObj);
-            mainCameraObj.transform.localPosition = new Vector3(0, 1.29f, 31);
-            mainCameraObj.transform.localScale = Vector3.one;
-            mainCameraObj.transform.localRotation = Quaternion.Euler(new Vector3(175, 0, 0));
+            GameObject shadowCameraPrefab = Resources.Load("prefab/bg/Shadow Camera") as GameObject;
+            GameObject shadowCameraObj = Instantiate(shadowCameraPrefab);
+            shadowCameraObj.transform.localPosition = new Vector3(0, 1.29f, 31);
+            shadowCameraObj.transform.localScale = Vector3.one;
+            shadowCameraObj.transform.localRotation = Quaternion.Euler(new Vector3(175, 0, 0));
 
 
             // Wounds from the last battle are cleared before the menu opens.

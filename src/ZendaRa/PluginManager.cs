@@ -21,17 +21,17 @@ namespace ZendaRa
         /// <summary>
         /// The channel with a reward video ready, or NONE.
         /// </summary>
-        public RewardVideoChanel AvailableRewardVideoChanel()
+        public RewardVideoChannel AvailableRewardVideoChannel()
         {
-            return AdsService.RewardVideoReady ? RewardVideoChanel.UNITY : RewardVideoChanel.NONE;
+            return AdsService.RewardVideoReady ? RewardVideoChannel.UNITY : RewardVideoChannel.NONE;
         }
 
         /// <summary>
         /// Shows a reward video on the channel; onReward runs when it was watched to the end.
         /// </summary>
-        public void ShowRewardAds(Action onReward, RewardVideoChanel chanel)
+        public void ShowRewardAds(Action onReward, RewardVideoChannel channel)
         {
-            if (chanel == RewardVideoChanel.NONE)
+            if (channel == RewardVideoChannel.NONE)
             {
                 return;
             }
