@@ -56,7 +56,7 @@ public class Bird : MonoBehaviour
         {
             if (!isDead)
             {
-                Shoot();
+                Shooted();
             }
 
             // The bullet is destroyed even if the bird is already dead, so dead birds still stop
@@ -73,7 +73,7 @@ public class Bird : MonoBehaviour
         }
     }
 
-    void Shoot()
+    void Shooted()
     {
         GetComponent<Animator>().Play("bird_died");
         // Rotation is let loose so the dead bird tumbles as it falls.
